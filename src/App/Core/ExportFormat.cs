@@ -1,0 +1,11 @@
+namespace App.Core
+{
+    public enum ExportFormat
+    {
+        Text,
+        Csv,
+        Json,
+        Xml,
+        Binary
+    }
+}

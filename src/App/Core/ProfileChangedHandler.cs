@@ -1,0 +1,4 @@
+namespace App.Core
+{
+    public delegate void ProfileChangedHandler(object sender, ListEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace App.Core
+{
+    public delegate void SettingsChangedHandler(object sender, App.Xml.ItemEventArgs e);
+}

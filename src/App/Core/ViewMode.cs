@@ -1,0 +1,11 @@
+namespace App.Core
+{
+    public enum ViewMode
+    {
+        Details,
+        List,
+        Icons,
+        Tiles,
+        Content
+    }
+}

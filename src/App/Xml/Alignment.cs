@@ -1,0 +1,9 @@
+namespace App.Xml
+{
+    public enum Alignment
+    {
+        Start,
+        Center,
+        End
+    }
+}

@@ -1,0 +1,4 @@
+namespace App.Xml
+{
+    public delegate void ArgEventHandler(object sender, z.ArgPayload e);
+}

@@ -1,0 +1,4 @@
+namespace App.Xml
+{
+    public delegate void DataEventHandler(object sender, DataEventArgs e);
+}

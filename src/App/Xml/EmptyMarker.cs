@@ -1,0 +1,6 @@
+namespace App.Xml {
+	public class EmptyMarker {
+		public EmptyMarker() {
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using System.Drawing;
+
+namespace App.Xml
+{
+    public delegate void SizeHandler(Size size);
+}

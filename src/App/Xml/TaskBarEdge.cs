@@ -1,0 +1,9 @@
+namespace App.Xml
+{
+    public enum TaskBarEdge
+    {
+        Left,
+        Top,
+        Right
+    }
+}

@@ -1,0 +1,8 @@
+namespace App.Xml
+{
+    public enum VisibilityMode
+    {
+        Hidden,
+        Visible
+    }
+}

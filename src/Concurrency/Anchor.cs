@@ -1,0 +1,11 @@
+namespace Concurrency
+{
+    public struct Anchor
+    {
+        public App.Designers.Locator Kind;
+
+        public int Offset;
+
+        public int Length;
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Concurrency
+{
+    public struct Envelope
+    {
+        public Content Content;
+
+        public byte Version;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Concurrency
+{
+    public struct Extent
+    {
+        public int Width;
+
+        public int Height;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Concurrency
+{
+    public struct ItemWrapper
+    {
+        public App.Designers.ItemData Item;
+    }
+}

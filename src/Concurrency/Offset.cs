@@ -1,0 +1,9 @@
+namespace Concurrency
+{
+    public struct Offset
+    {
+        public int X;
+
+        public int Y;
+    }
+}

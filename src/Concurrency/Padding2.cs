@@ -1,0 +1,13 @@
+namespace Concurrency
+{
+    public struct Padding2
+    {
+        public int Left;
+
+        public int Top;
+
+        public int Right;
+
+        public int Bottom;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Concurrency
+{
+    public struct Pair
+    {
+        public int First;
+
+        public int Second;
+    }
+}

@@ -1,0 +1,11 @@
+namespace Concurrency
+{
+    public struct RgbBytes
+    {
+        public byte Red;
+
+        public byte Green;
+
+        public byte Blue;
+    }
+}

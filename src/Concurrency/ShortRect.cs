@@ -1,0 +1,13 @@
+namespace Concurrency
+{
+    public struct ShortRect
+    {
+        public short Left;
+
+        public short Top;
+
+        public short Right;
+
+        public short Bottom;
+    }
+}

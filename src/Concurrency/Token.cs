@@ -1,0 +1,7 @@
+namespace Concurrency
+{
+    public struct Token
+    {
+        public int Value;
+    }
+}

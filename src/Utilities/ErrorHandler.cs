@@ -1,0 +1,6 @@
+using System;
+
+namespace Utilities
+{
+    public delegate void ErrorHandler(Exception exception);
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Text;
+namespace Utilities {
+	public class IdentityHelper {
+		private static int nextId = 1;
+		/// <summary>
+		/// Not synchronized; concurrent callers can get the same id. Starts at 1 for each process.
+		/// </summary>
+		public static int NextId() {
+			return nextId++;
+		}
+
+		/// <summary>
+		/// MD5にハッシュ化した文字列を取得するメソッドです。
+		/// </summary>
+		public static string HashToBase64(string target) {
+			// ASCII encoding turns non-ASCII characters into '?', so different inputs can hash the
+			// same.
+			byte[] bytes = System.Text.Encoding.ASCII.GetBytes(target);
+			System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
+			byte[] hash = md5.ComputeHash(bytes);
+			string result = Convert.ToBase64String(hash);
+
+			return result;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using System.Drawing;
+
+namespace Utilities
+{
+    public delegate Point PointProvider();
+}

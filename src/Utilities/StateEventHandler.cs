@@ -1,0 +1,4 @@
+namespace Utilities
+{
+    public delegate void StateEventHandler(object sender, LogEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace Utilities
+{
+    public delegate void ValueEventHandler(object sender, FlagHolder e);
+}
