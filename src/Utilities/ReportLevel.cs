@@ -10,6 +10,7 @@ namespace Utilities
         Medium,
         High,
         Verbose,
-        Debug
+        Debug,
+        TabSeparated
     }
 }

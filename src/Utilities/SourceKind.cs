@@ -8,6 +8,10 @@ namespace Utilities
         Local,
         Remote,
         Cached,
-        Virtual
+        Virtual,
+        Method,
+        PropertyGet,
+        PropertyPut,
+        PropertyPutRef
     }
 }

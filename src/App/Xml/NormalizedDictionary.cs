@@ -19,7 +19,7 @@ namespace App.Xml
         private Dictionary<string, string> keyMap;
 
 
-        public Dictionary<string, T0>.KeyCollection Keys => entries.Keys;
+        public Dictionary<string, T0>.KeyCollection Keys() => entries.Keys;
 
         public Dictionary<string, T0>.ValueCollection Values => entries.Values;
 
@@ -68,9 +68,9 @@ namespace App.Xml
             }
         }
 
-        public Dictionary<string, T0> EntryMap => entries;
+        public Dictionary<string, T0> EntryMap() => entries;
 
-        public int Count => entries.Count;
+        public int Count() => entries.Count;
 
         public NormalizedDictionary()
         {

@@ -34,6 +34,14 @@ namespace App.Xml
             return min.CompareTo(max) <= 0;
         }
 
+        /// <summary>
+        /// 判断value是否在区间内（含两端）
+        /// </summary>
+        public bool IsBetween(T value)
+        {
+            return min.CompareTo(value) <= 0 && value.CompareTo(max) <= 0;
+        }
+
 
         /// <summary>
         /// 判断当前区间是否在r内

@@ -32,7 +32,7 @@ namespace App.Xml
         /// <summary>
         /// 统计时间内每分钟的累计值
         /// </summary>
-        public int StatTime { get { lock (lockobj) { _RemoveOld(); return _GetTotal(); } } }
+        public int CurrentRate { get { lock (lockobj) { _RemoveOld(); return _GetTotal(); } } }
         /// <summary>
         /// 统计时间内每分钟累计值的峰值
         /// </summary>

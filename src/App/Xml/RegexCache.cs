@@ -139,6 +139,8 @@ namespace App.Xml
             }
         }
 
+        public static Dictionary<string, Regex> xph() => Regexes;
+
         /// <summary>
         /// 判断一个正则表达式是否有效
         /// </summary>

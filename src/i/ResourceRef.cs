@@ -1,0 +1,9 @@
+namespace i
+{
+    /// <summary>
+    /// Resource reference held by Concurrency.Descriptor; no caller reads a field of it.
+    /// </summary>
+    public struct ResourceRef
+    {
+    }
+}
