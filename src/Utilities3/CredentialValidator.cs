@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text.RegularExpressions;
 
-namespace Utilities3
+namespace Utilities2
 {
     /// <summary>
     /// Static string helpers. Most comparisons are ordinal and ignore case, and a failed lookup
@@ -606,5 +606,60 @@ namespace Utilities3
             DateTime.TryParse(c, out p);
             return p;
         }
+
+        #region Other names the callers use for the helpers above
+        public static bool IsBlank(string c)
+        {
+            return IsNullOrEmptyString(c);
+        }
+        public static bool IsEmpty(string c)
+        {
+            return IsNullOrEmptyString(c);
+        }
+        public static bool adau(string c)
+        {
+            return IsNullOrEmptyString(c);
+        }
+        public static string adau(string c, string m, string p)
+        {
+            return SubstringBetween(c, m, p);
+        }
+        public static string adau(string c, object[] parameters)
+        {
+            return FormatInvariant(c, parameters);
+        }
+        public static string adau(string c, string m, int p)
+        {
+            return MatchGroupByIndex(c, m, p);
+        }
+        public static bool adav(string c, string m)
+        {
+            return ContainsIgnoreCase(c, m);
+        }
+        public static bool Includes(string c, string m)
+        {
+            return ContainsIgnoreCase(c, m);
+        }
+        public static List<string> adav(string c, string m, int p)
+        {
+            return MatchAllGroupsByIndex(c, m, p);
+        }
+        public static string adaw(string c, char m)
+        {
+            return SubstringAfterChar(c, m);
+        }
+        public static int adax(string c)
+        {
+            return ParseInt(c);
+        }
+        public static int ToInt(string c)
+        {
+            return ParseInt(c);
+        }
+        public static long adba(string c)
+        {
+            return ParseLong(c);
+        }
+        #endregion
     }
 }

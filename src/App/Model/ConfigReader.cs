@@ -6,7 +6,7 @@ namespace App.Model
     using System.Text.RegularExpressions;
     using System.IO;
     using System.Web;
-    using Utilities3;
+    using Utilities2;
     /// <summary>
     /// URL and file-name helpers used when following links and saving pages.
     /// </summary>
