@@ -84,7 +84,7 @@ public class NodeCollection : IList<Container2>, ICollection<Container2>, IEnume
 	{
 		foreach (Container2 item in items)
 		{
-			item.zbe(null);
+			item.zbe((Container2)null);
 			item.zbg(null);
 			item.zbd(null);
 		}

@@ -107,6 +107,12 @@ namespace App.Core
             AddByNameAndValue(name, value);
         }
 
+        public Element ywd(string name) => this[name];
+
+        public void ywe(string name) => RemoveByName(name);
+
+        public bool __n21c067dc6baf8054608a6d16(string name) => ContainsName(name);
+
         #region List Members
         /// <summary>
         /// Empties both stores without notifying the parent.
