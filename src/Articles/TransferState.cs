@@ -23,6 +23,11 @@ namespace Articles
 			return this.limit;
 		}
 
+		public int AccountLimit()
+		{
+			return this.GetLimit();
+		}
+
 		private void SetLimit(int c)
 		{
 			this.limit = c;

@@ -44,6 +44,7 @@ namespace Brisato
 		public string Password = String.Empty;
 		public string Key = String.Empty;
 		public bool AutoOpenDirAfterExport = true;
+		public string LicenseServerUrl = "http://127.0.0.1:7790/";
 		[XmlIgnore]
 		internal int MaximumAccountAdded
 		{

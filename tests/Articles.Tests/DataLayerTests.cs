@@ -73,5 +73,19 @@ namespace Articles.Tests
             Assert.Equal(4, store.Delete<Article>("WHERE biz=@0", "b1"));
             Assert.Equal(1, store.ExecuteScalar<int>("SELECT COUNT(*) FROM Article"));
         }
+
+        [Fact]
+        public void SettingsSavedAndLoadedAgainKeepTheirValues()
+        {
+            NewRoot();
+            Database.Initialize();
+            var settings = new Brisato.Settings { UserName = "user", Password = "secret", FilenameFormate = "{title}", AutoOpenDirAfterExport = false, TimeoutPage = 12, LicenseServerUrl = "http://127.0.0.1:1/" };
+            settings.Save();
+
+            Brisato.Settings loaded = Brisato.Settings.Load();
+
+            Assert.Equal(new object[] { "user", "secret", "{title}", false, 12, "http://127.0.0.1:1/" },
+                new object[] { loaded.UserName, loaded.Password, loaded.FilenameFormate, loaded.AutoOpenDirAfterExport, loaded.TimeoutPage, loaded.LicenseServerUrl });
+        }
     }
 }
