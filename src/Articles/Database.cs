@@ -26,11 +26,12 @@ namespace Articles
         private const string ArticleContentTable = "CREATE TABLE IF NOT EXISTS ArticleContent (id INTEGER PRIMARY KEY, biz TEXT, account TEXT, title TEXT, content TEXT, content_url TEXT, publicTime DATETIME, insertTime DATETIME)";
 
         /// <summary>
-        /// The settings folder.
+        /// The settings folder, made when missing so that settings load and save before
+        /// Initialize has run.
         /// </summary>
         public static string AppDirectory()
         {
-            return Path.Combine(RootDirectory, "Data");
+            return Directory.CreateDirectory(Path.Combine(RootDirectory, "Data")).FullName;
         }
 
         /// <summary>
@@ -57,7 +58,6 @@ namespace Articles
         /// </summary>
         public static void Initialize()
         {
-            Directory.CreateDirectory(AppDirectory());
             Directory.CreateDirectory(AuxDatabasePath);
             DataStore main = new DataStore(MainConnectionString(), SQLiteFactory.Instance);
             main.Execute(GzhTable);

@@ -11,20 +11,24 @@ namespace Articles.Tests
 {
     // Database.RootDirectory is shared by every test that touches files or settings.
     [Collection("Database.RootDirectory")]
-    public class DataLayerTests
+    public class DataLayerTests : IDisposable
     {
-        private static string NewRoot()
+        private readonly string root = Path.Combine(Path.GetTempPath(), "articles-tests-" + Guid.NewGuid().ToString("N"));
+
+        public DataLayerTests()
         {
-            string root = Path.Combine(Path.GetTempPath(), "articles-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(root);
             Database.RootDirectory = root;
-            return root;
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(root, true);
         }
 
         [Fact]
         public void InitializeMakesBothFilesWithTheirTablesAndKeepsRowsOnASecondRun()
         {
-            NewRoot();
             Database.Initialize();
 
             DataStore main = new DataStore(Database.MainConnectionString(), SQLiteFactory.Instance);
@@ -43,7 +47,6 @@ namespace Articles.Tests
         [Fact]
         public void DataStoreInsertsPagesUpdatesNamedColumnsAndDeletesBySql()
         {
-            NewRoot();
             Database.Initialize();
             DataStore store = new DataStore(Database.MainConnectionString(), SQLiteFactory.Instance);
             var start = new DateTime(2024, 1, 1, 8, 0, 0);
@@ -77,7 +80,6 @@ namespace Articles.Tests
         [Fact]
         public void SettingsSavedAndLoadedAgainKeepTheirValues()
         {
-            NewRoot();
             Database.Initialize();
             var settings = new Brisato.Settings { UserName = "user", Password = "secret", FilenameFormate = "{title}", AutoOpenDirAfterExport = false, TimeoutPage = 12, LicenseServerUrl = "http://127.0.0.1:1/" };
             settings.Save();
