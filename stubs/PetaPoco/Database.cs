@@ -16,6 +16,7 @@ namespace PetaPoco
     using System.Linq;
     using System.Reflection;
     using System.Text.RegularExpressions;
+    using System.Threading;
 
     public class Database
     {
@@ -23,8 +24,9 @@ namespace PetaPoco
         protected DbProviderFactory _factory;
         protected string _paramPrefix = "@";
         private readonly string connectionString;
-        private IDbConnection sharedConnection;
-        private int sharedConnectionDepth;
+        // Each thread has its own connection, so crawl threads and the UI never share one.
+        private readonly ThreadLocal<IDbConnection> sharedConnection = new ThreadLocal<IDbConnection>();
+        private readonly ThreadLocal<int> sharedConnectionDepth = new ThreadLocal<int>();
 
         /// <summary>
         /// c names a connection string in the application's configuration file.
@@ -50,7 +52,7 @@ namespace PetaPoco
 
         public IDbConnection Connection
         {
-            get { return sharedConnection; }
+            get { return sharedConnection.Value; }
         }
 
         /// <summary>
@@ -59,21 +61,22 @@ namespace PetaPoco
         /// </summary>
         public void OpenSharedConnection()
         {
-            if (sharedConnectionDepth == 0)
+            if (sharedConnectionDepth.Value == 0)
             {
-                sharedConnection = _factory.CreateConnection();
-                sharedConnection.ConnectionString = connectionString;
-                sharedConnection.Open();
+                IDbConnection connection = _factory.CreateConnection();
+                connection.ConnectionString = connectionString;
+                connection.Open();
+                sharedConnection.Value = connection;
             }
-            sharedConnectionDepth++;
+            sharedConnectionDepth.Value++;
         }
 
         public void CloseSharedConnection()
         {
-            if (sharedConnectionDepth > 0 && --sharedConnectionDepth == 0)
+            if (sharedConnectionDepth.Value > 0 && --sharedConnectionDepth.Value == 0)
             {
-                sharedConnection.Dispose();
-                sharedConnection = null;
+                sharedConnection.Value.Dispose();
+                sharedConnection.Value = null;
             }
         }
 
