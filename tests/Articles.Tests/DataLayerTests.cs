@@ -14,6 +14,7 @@ namespace Articles.Tests
     public class DataLayerTests : IDisposable
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "articles-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly string previousRoot = Database.RootDirectory;
 
         public DataLayerTests()
         {
@@ -23,6 +24,7 @@ namespace Articles.Tests
 
         public void Dispose()
         {
+            Database.RootDirectory = previousRoot;
             Directory.Delete(root, true);
         }
 
