@@ -135,11 +135,7 @@ namespace Articles
 					{
 						afterSpace = true;
 					}
-					if (string.Equals(child.zbt(), "pre", StringComparison.OrdinalIgnoreCase))
-					{
-						afterSpace = true;
-					}
-					else
+					if (!string.Equals(child.zbt(), "pre", StringComparison.OrdinalIgnoreCase))
 					{
 						NormalizeText(child, ref afterSpace);
 					}
