@@ -429,6 +429,30 @@ namespace App.Layouts {
         }
 
         /// <summary>
+        /// GaussianBlur under the names the screens' designer code sets it by.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public BorderSettings aqlg {
+            get { return this.GaussianBlur; }
+            set { this.GaussianBlur = value; }
+        }
+
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public BorderSettings Border {
+            get { return this.GaussianBlur; }
+            set { this.GaussianBlur = value; }
+        }
+
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public BorderSettings BorderGlow {
+            get { return this.GaussianBlur; }
+            set { this.GaussianBlur = value; }
+        }
+
+        /// <summary>
         /// Overridden from base class to simply invalidate the control
         /// so it will be redrawn.
         /// </summary>
@@ -634,6 +658,23 @@ namespace App.Layouts {
         }
 
         /// <summary>
+        /// TextJustification and VerticalAlignment under the names the screens set them by.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public LabelSizing aqjw {
+            get { return this.TextJustification; }
+            set { this.TextJustification = value; }
+        }
+
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public LabelAlignment aqjx {
+            get { return this.VerticalAlignment; }
+            set { this.VerticalAlignment = value; }
+        }
+
+        /// <summary>
         /// the distance between tab stops
         /// </summary>
         [Description("Distance between tab stops in Point units (a Point is 1/72 of an Inch)")]
@@ -710,6 +751,13 @@ namespace App.Layouts {
         [MethodImpl(MethodImplOptions.Synchronized)]
         public void AddLinkClickedHandler(ChangeHandler handler) {
             this.linkClicked += handler;
+        }
+
+        /// <summary>
+        /// AddLinkClickedHandler under the name the screens call.
+        /// </summary>
+        public void AddLinkClicked(ChangeHandler handler) {
+            this.AddLinkClickedHandler(handler);
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
@@ -1162,9 +1210,9 @@ namespace App.Layouts {
                                             lhsNode.CacheFontMetrics(graphics, this.useGdiPlus);
                                             rhsNode.CacheFontMetrics(graphics, this.useGdiPlus);
 
-                                            lhsNode.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);                    
+                                            lhsNode.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);                    
                                             lhsNode.GetBlurNode().Queue(this.blurRenderer, lhsNode, graphics.DpiX, graphics.DpiY);
-                                            rhsNode.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);                    
+                                            rhsNode.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);                    
                                             rhsNode.GetBlurNode().Queue(this.blurRenderer, rhsNode, graphics.DpiX, graphics.DpiY);
                                         }
                                         // The left part closes the current line. The right part
@@ -1217,7 +1265,7 @@ namespace App.Layouts {
                                                 // we can fit the \xAD in here ...
                                                 if (tempNode.GetBlurNode() != null && tempNode.GetBlurNode().Enabled) {
                                                     tempNode.CacheFontMetrics(graphics, this.useGdiPlus);
-                                                    tempNode.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);
+                                                    tempNode.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);
                                                     tempNode.GetBlurNode().Queue(this.blurRenderer, tempNode, graphics.DpiX, graphics.DpiY);
                                                 }
                                                 recordSection.Add(tempNode, graphics, autoSize, this.useGdiPlus);
@@ -1355,11 +1403,11 @@ namespace App.Layouts {
 
                                                     if (currentNode.GetBlurNode() != null && currentNode.GetBlurNode().Enabled) {
                                                         if (lhsNode != null) {
-                                                            lhsNode.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);                    
+                                                            lhsNode.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);                    
                                                             lhsNode.GetBlurNode().Queue(this.blurRenderer, lhsNode, graphics.DpiX, graphics.DpiY);
                                                         }
 
-                                                        ellipNode.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);                    
+                                                        ellipNode.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);                    
                                                         ellipNode.GetBlurNode().Queue(this.blurRenderer, ellipNode, graphics.DpiX, graphics.DpiY);
                                                     }
                                                 }
@@ -1446,7 +1494,7 @@ namespace App.Layouts {
                                                     // we can fit the \xAD in here ...
                                                     if (tempNode.GetBlurNode() != null && tempNode.GetBlurNode().Enabled) {
                                                         tempNode.CacheFontMetrics(graphics, this.useGdiPlus);
-                                                        tempNode.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);
+                                                        tempNode.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);
                                                         tempNode.GetBlurNode().Queue(this.blurRenderer, tempNode, graphics.DpiX, graphics.DpiY);
                                                     }
                                                     recordSection.Add(tempNode, graphics, autoSize, this.useGdiPlus);
@@ -1552,11 +1600,11 @@ namespace App.Layouts {
 
                                                 if (indexNode.GetBlurNode() != null && indexNode.GetBlurNode().Enabled) {
                                                     if (lhsNode != null) {
-                                                        lhsNode.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);                    
+                                                        lhsNode.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);                    
                                                         lhsNode.GetBlurNode().Queue(this.blurRenderer, lhsNode, graphics.DpiX, graphics.DpiY);
                                                     }
 
-                                                    ellipNode2.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);                    
+                                                    ellipNode2.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);                    
                                                     ellipNode2.GetBlurNode().Queue(this.blurRenderer, ellipNode2, graphics.DpiX, graphics.DpiY);
                                                 }
                                             }
@@ -1807,7 +1855,7 @@ namespace App.Layouts {
                         StyledLabel lineNode = section.GetMarkerNode();
 
                         if (lineNode.GetBlurNode() != null && lineNode.GetBlurNode().Enabled) {
-                            System.Drawing.Image image = lineNode.GetBlurNode().GetImage(graphics, this, lineNode);
+                            System.Drawing.Image image = lineNode.GetBlurNode().GetEffectImage(graphics, this, lineNode);
 
                             if (image != null) {
                                 // A marker node sits to the left of the line by its own width. Its
@@ -1815,7 +1863,7 @@ namespace App.Layouts {
                                 // below.
                                 graphics.DrawImage(image, 
                                     section.GetLeft() - section.GetMarkerNode().MeasureImageOffset(graphics) + lineNode.GetBlurNode().Offset.X, 
-                                    section.GetTop() + lineNode.GetPadding() - (lineNode.GetBlurNode().Radius + 1) + lineNode.GetBlurNode().Offset.Y);
+                                    section.GetTop() + lineNode.GetPadding() - (lineNode.GetBlurNode().BlurRadius + 1) + lineNode.GetBlurNode().Offset.Y);
                             }
                         }
                     }
@@ -1827,7 +1875,7 @@ namespace App.Layouts {
                             && fontNode.GetText() != App2.ResourceStrings.SpaceText()
                             && fontNode.GetText() != App2.ResourceStrings.LineBreakMarker()) {
 
-                            System.Drawing.Image image = fontNode.GetBlurNode().GetImage(graphics, this, fontNode);
+                            System.Drawing.Image image = fontNode.GetBlurNode().GetEffectImage(graphics, this, fontNode);
 
                             if (image != null) {
 
@@ -1835,8 +1883,8 @@ namespace App.Layouts {
                                 // then moved by Offset. Radius 3 with offset (2, 2) lands 2 pixels
                                 // up and left.
                                 graphics.DrawImage(image, 
-                                    fontNode.GetScale() - (fontNode.GetBlurNode().Radius + 1) + fontNode.GetBlurNode().Offset.X, 
-                                    section.GetTop() + fontNode.GetPadding() - (fontNode.GetBlurNode().Radius + 1) + fontNode.GetBlurNode().Offset.Y);
+                                    fontNode.GetScale() - (fontNode.GetBlurNode().BlurRadius + 1) + fontNode.GetBlurNode().Offset.X, 
+                                    section.GetTop() + fontNode.GetPadding() - (fontNode.GetBlurNode().BlurRadius + 1) + fontNode.GetBlurNode().Offset.Y);
                             }
                         }
                     }
@@ -2197,9 +2245,9 @@ namespace App.Layouts {
 
                         // A DpiX of 0 means the blur settings have not yet been given a
                         // resolution.
-                        if (fontNode2.GetBlurNode() != null && fontNode2.GetBlurNode().Enabled && fontNode2.GetBlurNode().DpiX == 0) {
-                            fontNode2.GetBlurNode().DpiX = graphics.DpiX;
-                            fontNode2.GetBlurNode().DpiY = graphics.DpiY;
+                        if (fontNode2.GetBlurNode() != null && fontNode2.GetBlurNode().Enabled && fontNode2.GetBlurNode().BaseDpiX == 0) {
+                            fontNode2.GetBlurNode().BaseDpiX = graphics.DpiX;
+                            fontNode2.GetBlurNode().BaseDpiY = graphics.DpiY;
                         }
 
                         bool flag2 = false;
@@ -2212,7 +2260,7 @@ namespace App.Layouts {
                             if (gridSection.UsedWidth <= gridSection.AvailableWidth - fontNode2.MeasureImageOffset(graphics)) {
                                 gridSection.Add(fontNode2, graphics, false, this.useGdiPlus);
                                 if (fontNode2.GetBlurNode() != null && fontNode2.GetBlurNode().Enabled) {
-                                    fontNode2.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);
+                                    fontNode2.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);
                                     fontNode2.GetBlurNode().Queue(this.blurRenderer, fontNode2, graphics.DpiX, graphics.DpiY);
                                 }
                                 flag2 = true;
@@ -2222,7 +2270,7 @@ namespace App.Layouts {
                                 gridSection = this.lineBoxes.AddLine(graphics);
                                 gridSection.Add(fontNode2, graphics, false, this.useGdiPlus);
                                 if (fontNode2.GetBlurNode() != null && fontNode2.GetBlurNode().Enabled) {
-                                    fontNode2.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);
+                                    fontNode2.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);
                                     fontNode2.GetBlurNode().Queue(this.blurRenderer, fontNode2, graphics.DpiX, graphics.DpiY);
                                 }
                                 flag2 = true;
@@ -2238,7 +2286,7 @@ namespace App.Layouts {
                                     if (fontNode == null) {
                                         gridSection.Add(fontNode2, graphics, false, this.useGdiPlus);
                                         if (fontNode2.GetBlurNode() != null && fontNode2.GetBlurNode().Enabled) {
-                                            fontNode2.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);
+                                            fontNode2.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);
                                             fontNode2.GetBlurNode().Queue(this.blurRenderer, fontNode2, graphics.DpiX, graphics.DpiY);
                                         }
                                         flag2 = true;
@@ -2264,9 +2312,9 @@ namespace App.Layouts {
                                         gridSection.Add(fontNode2, graphics, false, this.useGdiPlus);
 
                                         if (fontNode3.GetBlurNode() != null && fontNode3.GetBlurNode().Enabled) {
-                                            fontNode3.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);
+                                            fontNode3.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);
                                             fontNode3.GetBlurNode().Queue(this.blurRenderer, fontNode3, graphics.DpiX, graphics.DpiY);
-                                            fontNode2.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);
+                                            fontNode2.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);
                                             fontNode2.GetBlurNode().Queue(this.blurRenderer, fontNode2, graphics.DpiX, graphics.DpiY);
                                         }
                                     }
@@ -2869,8 +2917,8 @@ namespace App.Layouts {
                             ElementEventArgs hargs = new ElementEventArgs(fontNode.ToolTip(), new System.Drawing.Point(e.X, e.Y), fontNode.XmlNode());
                             this.tooltipRequest(this, hargs);
 
-                            if (!hargs.Handled()){ // the handler supplies the tooltip text
-                                this.toolTip.SetToolTip(this, hargs.Name());
+                            if (!hargs.Handled){ // the handler supplies the tooltip text
+                                this.toolTip.SetToolTip(this, hargs.Name);
                                 this.toolTip.Active = true;
                             }
                         } else {
@@ -2958,18 +3006,18 @@ namespace App.Layouts {
                     this.blurRenderer = BlurRenderer.Instance();
                 }
 
-                current.GetBlurNode().RenderingHint = this.TextRendering;
+                current.GetBlurNode().TextHint = this.TextRendering;
                 // Both axes take the same DPI from DpiInfo.GetDPI().
-                current.GetBlurNode().DpiY = DpiInfo.GetDPI();
-                current.GetBlurNode().DpiX = current.GetBlurNode().DpiY;
-                current.GetBlurNode().UseGdiPlus = this.useGdiPlus;
+                current.GetBlurNode().BaseDpiY = DpiInfo.GetDPI();
+                current.GetBlurNode().BaseDpiX = current.GetBlurNode().BaseDpiY;
+                current.GetBlurNode().UseDrawString = this.useGdiPlus;
 
                 // if its zero, we just got inserted and need to have our
                 // font metrics calculated
                 if (current.GetFontMetrics().TextHeight == 0) {
                     if (graphics == null) {
                         image = new System.Drawing.Bitmap(1, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                        image.SetResolution(current.GetBlurNode().DpiX, current.GetBlurNode().DpiY);
+                        image.SetResolution(current.GetBlurNode().BaseDpiX, current.GetBlurNode().BaseDpiY);
                         graphics = System.Drawing.Graphics.FromImage(image);
                     }
 
@@ -2979,8 +3027,8 @@ namespace App.Layouts {
 
                 // Each queue gets a fresh unsignalled event for the renderer to signal when the
                 // image is ready.
-                current.GetBlurNode().Ready = new System.Threading.ManualResetEvent(false);
-                current.GetBlurNode().Queue(this.blurRenderer, current, current.GetBlurNode().DpiX, current.GetBlurNode().DpiY);
+                current.GetBlurNode().RenderGate = new System.Threading.ManualResetEvent(false);
+                current.GetBlurNode().Queue(this.blurRenderer, current, current.GetBlurNode().BaseDpiX, current.GetBlurNode().BaseDpiY);
             }
 
             if (graphics != null) {

@@ -55,9 +55,9 @@ namespace App.Printing
 				if (flag)
 				{
 					ColorStop item = new ColorStop(this.baseColor, 0f);
-					this.gradient.Stops.ibz(item);
+					this.gradient.Stops.Add(item);
 					item = new ColorStop(this.baseColor, 1f);
-					this.gradient.Stops.ibz(item);
+					this.gradient.Stops.Add(item);
 				}
 				// The editor takes the gradient before alpha is stripped. The stops below are
 				// changed in place, so the editor sees the opaque colours only if it holds the
@@ -219,7 +219,7 @@ namespace App.Printing
 			this.positionUpDown.TabIndex = 8;
 			this.positionUpDown.ValueChanged += new EventHandler(this.positionUpDown_ValueChanged);
 			gradientFill.Angle = 0f;
-			gradientFill.Stops.ibz(new ColorStop[]
+			gradientFill.Stops.AddRange(new ColorStop[]
 			{
 				new ColorStop(Color.White, 0f),
 				new ColorStop(Color.White, 1f)

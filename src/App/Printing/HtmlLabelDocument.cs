@@ -629,7 +629,7 @@ namespace App.Printing {
                     // The owner can rewrite every image setting and supply a ready bitmap. The
                     // results are copied back, except that a zero width or height leaves the size
                     // parsed from the markup.
-                    owner.hzr(ref args);
+                    owner.RaiseResourceRequest(ref args);
                     source = args.Title();
                     image.SetAlignment(args.Template());
                     if (args.PaperSize().Width != 0f) {
@@ -934,8 +934,8 @@ namespace App.Printing {
                 current.SetWrapWidth(scriptCount);
                 current.SetKind(StyledLabel.LabelKind.Superscript);
                 // Without font metrics, the label's fixed scale and offset ratio are used.
-                if (!block.GetHtmlLabel().aqju) {
-                    current.SetSize(block.GetHtmlLabel().aqjv * current.getSize());
+                if (!block.GetHtmlLabel().UseSuperSubScript) {
+                    current.SetSize(block.GetHtmlLabel().SuperSubScriptScale * current.getSize());
                     current.SetShadowX(0.625f);
                 } else {
                     // The font is measured at 100 px on a 96 dpi scratch bitmap, so the metric
@@ -948,13 +948,13 @@ namespace App.Printing {
                     bitmap.SetResolution(96f, 96f);
                     Graphics graphics = Graphics.FromImage(bitmap);
                     try {
-                        probe.CacheFontMetrics(graphics, block.GetHtmlLabel().aqjd);
+                        probe.CacheFontMetrics(graphics, block.GetHtmlLabel().UseGdiPlus);
                     } finally {
                         graphics.Dispose();
                         bitmap.Dispose();
                     }
-                    current.SetSize(probe.GetFontMetrics().hdd / 100f * current.getSize());
-                    current.SetShadowX(probe.GetFontMetrics().hdf / probe.GetFontMetrics().hcv);
+                    current.SetSize(probe.GetFontMetrics().LineSpacing / 100f * current.getSize());
+                    current.SetShadowX(probe.GetFontMetrics().Descent / probe.GetFontMetrics().EmHeight);
                 }
             } else if (name == App2.ResourceStrings.ajhq()) {
                 // Works the same way as superscript, but uses the subscript metrics and a vertical
@@ -962,8 +962,8 @@ namespace App.Printing {
                 scriptCount++;
                 current.SetWrapWidth(scriptCount);
                 current.SetKind(StyledLabel.LabelKind.Subscript);
-                if (!block.GetHtmlLabel().aqju) {
-                    current.SetSize(block.GetHtmlLabel().aqjv * current.getSize());
+                if (!block.GetHtmlLabel().UseSuperSubScript) {
+                    current.SetSize(block.GetHtmlLabel().SuperSubScriptScale * current.getSize());
                     current.SetShadowY(0.16666667f);
                 } else {
                     StyledLabel probe = new StyledLabel(current);
@@ -974,13 +974,13 @@ namespace App.Printing {
                     bitmap.SetResolution(96f, 96f);
                     Graphics graphics = Graphics.FromImage(bitmap);
                     try {
-                        probe.CacheFontMetrics(graphics, block.GetHtmlLabel().aqjd);
+                        probe.CacheFontMetrics(graphics, block.GetHtmlLabel().UseGdiPlus);
                     } finally {
                         graphics.Dispose();
                         bitmap.Dispose();
                     }
-                    current.SetSize(probe.GetFontMetrics().hde / 100f * current.getSize());
-                    current.SetShadowY(probe.GetFontMetrics().hdg / probe.GetFontMetrics().hcv);
+                    current.SetSize(probe.GetFontMetrics().Ascent / 100f * current.getSize());
+                    current.SetShadowY(probe.GetFontMetrics().ExternalLeading / probe.GetFontMetrics().EmHeight);
                 }
             } else if (name == App2.ResourceStrings.ajhr()) {
                 // The two steps are ×1.333 and ×0.666. They compound when nested, for example two
@@ -991,8 +991,8 @@ namespace App.Printing {
             } else if (name == "a") {
                 // Link styling comes from the owning label's settings. An href-like attribute
                 // attaches the target as the run's link.
-                current.setUnderline(block.GetHtmlLabel().aqjj);
-                current.SetForeColor(block.GetHtmlLabel().aqjk);
+                current.setUnderline(block.GetHtmlLabel().UnderlineHyperlinks);
+                current.SetForeColor(block.GetHtmlLabel().HyperlinkColor);
                 PageInfo link = new PageInfo();
                 foreach (XmlAttribute attribute in node.Attributes) {
                     if (attribute.Name.ToLower(CultureInfo.InvariantCulture) == App2.ResourceStrings.ajig()) {

@@ -76,11 +76,11 @@ namespace App.Printing
 			node.SetTextJustification(_justification);
 			// When the label's shadow setting is on, each new run gets its own enabled blur
 			// renderer with the configured colour, radius and offset.
-			if (_htmlLabel.aqjo.aqiw) {
+			if (_htmlLabel.GaussianBlur.EnableBlur) {
 				node.SetBlurNode(new TextImageRenderer());
-				node.GetBlurNode().ForeColor = _htmlLabel.aqjo.aqix;
-				node.GetBlurNode().BlurRadius = _htmlLabel.aqjo.aqiy;
-				node.GetBlurNode().Offset = new Point(_htmlLabel.aqjo.aqiz, _htmlLabel.aqjo.aqja);
+				node.GetBlurNode().ForeColor = _htmlLabel.GaussianBlur.BlurColor;
+				node.GetBlurNode().BlurRadius = _htmlLabel.GaussianBlur.BlurRadius;
+				node.GetBlurNode().Offset = new Point(_htmlLabel.GaussianBlur.OffsetX, _htmlLabel.GaussianBlur.OffsetY);
 				node.GetBlurNode().Enabled = true;
 			}
 			return node;

@@ -22,17 +22,27 @@ namespace App.Printing
 		public enum LabelKind {
 			Left,
 			Center,
-			Right
+			Right,
+			Superscript,
+			Subscript
 		}
 
 		internal enum LabelPosition {
 			Static,
 			Relative,
 			Absolute,
-			Fixed
+			Fixed,
+			MLBullets,
+			MLNumbered,
+			MLNumberedRoman,
+			MLFontSizeFixingParagraphs,
+			VerticalPadding
 		}
 
 		internal enum LabelVerticalAlign {
+			None,
+			LeftToRight,
+			RightToLeft,
 			Top,
 			Middle,
 			Bottom,
@@ -47,7 +57,15 @@ namespace App.Printing
 			Shadow,
 			Outline,
 			Emboss,
-			Engrave
+			Engrave,
+			Disc,
+			Circle,
+			Square,
+			Decimal,
+			LowerRoman,
+			UpperRoman,
+			LowerAlpha,
+			UpperAlpha
 		}
 
 		public static PrivateFontCollection PrivateFonts = new PrivateFontCollection();
@@ -369,7 +387,7 @@ namespace App.Printing
 					if (typographic)
 						bitmapGraphics.DrawString(App2.ResourceStrings.afev(), _font, brush, 0f, 0f, StringFormat.GenericTypographic);
 					else
-						TextRenderer.DrawText(bitmapGraphics, App2.ResourceStrings.afev(), _font, new Point(0, 0), Color.Red, HtmlLabel.hyh);
+						TextRenderer.DrawText(bitmapGraphics, App2.ResourceStrings.afev(), _font, new Point(0, 0), Color.Red, HtmlLabel.measureFlags);
 
 					// Red is the only colour drawn, so a non-zero red byte marks a glyph pixel. In
 					// 24bpp rows the bytes run in BGR order, so red is the byte at offset x * 3 +
@@ -454,7 +472,7 @@ namespace App.Printing
 				}
 
 				if (GetSizeF1().GetSizeF1().Width == 0f || GetSizeF1().DpiX() != g.DpiX) {
-					GetSizeF1().SetSizeF2(TextRenderer.MeasureText(g, GetText(), getFont(), new Size(0, 0), HtmlLabel.hyh));
+					GetSizeF1().SetSizeF2(TextRenderer.MeasureText(g, GetText(), getFont(), new Size(0, 0), HtmlLabel.measureFlags));
 					GetSizeF1().SetSizeF1(new SizeF(0f, 0f));
 					GetSizeF1().SetDpiX(g.DpiX);
 				}

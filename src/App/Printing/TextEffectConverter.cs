@@ -173,21 +173,21 @@ namespace App.Printing
 					string separator = culture.TextInfo.ListSeparator + App2.ResourceStrings.afen();
 					string[] array = new string[5];
 					int num = 0;
-					array[num++] = settings.aqiw.ToString();
+					array[num++] = settings.EnableBlur.ToString();
 					// Named colours are written by name so text stays readable; other colours are
 					// written as ARGB, and ConvertFrom parses the hex form back.
-					bool isNamedColor = settings.aqix.IsNamedColor;
+					bool isNamedColor = settings.BlurColor.IsNamedColor;
 					if (isNamedColor)
 					{
-						array[num++] = settings.aqix.Name;
+						array[num++] = settings.BlurColor.Name;
 					}
 					else
 					{
-						array[num++] = settings.aqix.ToArgb().ToString(App2.ResourceStrings.aiqw());
+						array[num++] = settings.BlurColor.ToArgb().ToString(App2.ResourceStrings.aiqw());
 					}
-					array[num++] = settings.aqiy.ToString();
-					array[num++] = settings.aqiz.ToString();
-					array[num++] = settings.aqja.ToString();
+					array[num++] = settings.BlurRadius.ToString();
+					array[num++] = settings.OffsetX.ToString();
+					array[num++] = settings.OffsetY.ToString();
 					result = string.Join(separator, array);
 				}
 				else
@@ -209,11 +209,11 @@ namespace App.Printing
 						{
 							result = new InstanceDescriptor(constructor, new object[]
 							{
-								settings2.aqiw,
-								settings2.aqix,
-								settings2.aqiy,
-								settings2.aqiz,
-								settings2.aqja
+								settings2.EnableBlur,
+								settings2.BlurColor,
+								settings2.BlurRadius,
+								settings2.OffsetX,
+								settings2.OffsetY
 							});
 						}
 						else

@@ -68,11 +68,11 @@ namespace App.Printing
 			Image image = null;
 			// DpiX and DpiY are truncated to int before they are compared with the base DPI, so a
 			// fractional device DPI counts as a change only when its whole part differs.
-			bool flag2 = ((int)graphics.DpiX != this.BaseDpiX || (int)graphics.DpiY != this.BaseDpiY) && label.hzq != null;
+			bool flag2 = ((int)graphics.DpiX != this.BaseDpiX || (int)graphics.DpiY != this.BaseDpiY) && label.blurRenderer != null;
 			if (flag2)
 			{
 				flag = true;
-				label.hzq.hfp();
+				label.blurRenderer.hfp();
 			}
 			Image result;
 			try
@@ -132,7 +132,7 @@ namespace App.Printing
 				{
 					// Paired with hfp above and run in finally, so the label is restored even if
 					// rendering or blurring throws.
-					label.hzq.hfq();
+					label.blurRenderer.hfq();
 				}
 			}
 			return result;
@@ -162,7 +162,22 @@ namespace App.Printing
 			}
 		}
 
-		internal void AddToNode(qh node, StyledLabel label, float dpiX, float dpiY)
+		/// <summary>
+		/// Hands the run to the shared blur renderer, which sets RenderGate once the image is
+		/// cached. Without a renderer the gate is set at once and the first paint renders the
+		/// image itself.
+		/// </summary>
+		internal void Queue(BlurRenderer renderer, StyledLabel label, float dpiX, float dpiY)
+		{
+			if (renderer == null)
+			{
+				this.RenderGate.Set();
+				return;
+			}
+			renderer.Add(this, label, dpiX, dpiY);
+		}
+
+		internal void AddToNode(BlurRenderer node, StyledLabel label, float dpiX, float dpiY)
 		{
 			Bitmap bitmap = this.RenderBitmap(label, dpiX, dpiY);
 			CachedItem cachedItem = new CachedItem();
@@ -203,7 +218,7 @@ namespace App.Printing
 				{
 					// Both paths draw at the same inset (BlurRadius + 1, BlurRadius + 1) so the
 					// text sits inside the blur margin.
-					TextRenderer.DrawText(graphics, label.GetText(), label.getFont(), new Point(this.BlurRadius + 1, this.BlurRadius + 1), this.ForeColor, HtmlLabel.hyh);
+					TextRenderer.DrawText(graphics, label.GetText(), label.getFont(), new Point(this.BlurRadius + 1, this.BlurRadius + 1), this.ForeColor, HtmlLabel.measureFlags);
 				}
 				bool flag2 = label.getStrickout();
 				if (flag2)
