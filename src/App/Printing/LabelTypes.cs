@@ -100,4 +100,17 @@ namespace App.Printing
 	internal class qg
 	{
 	}
+
+	/// <summary>
+	/// The colour schemes ListItemControl.ApplyTheme sets directly.
+	/// </summary>
+	public enum PhaseCodes
+	{
+		Normal,
+		Selected,
+		Invalid,
+		Inactive,
+		Highlighted,
+		SelectedHighlighted
+	}
 }
