@@ -18,11 +18,7 @@ namespace App.Layouts
 
 		private readonly float tabStop;
 
-		private readonly bool autoSize;
-
 		private readonly bool useGdiPlus;
-
-		private readonly HtmlLabel owner;
 
 		private Size measuredSize = Size.Empty;
 
@@ -36,9 +32,7 @@ namespace App.Layouts
 		{
 			this.layoutWidth = layoutWidth;
 			this.tabStop = tabStop;
-			this.autoSize = autoSize;
 			this.useGdiPlus = useGdiPlus;
-			this.owner = owner;
 		}
 
 		public int Count
@@ -307,11 +301,6 @@ namespace App.Layouts
 		internal void SetMeasuredConstraint(Size value)
 		{
 			measuredConstraint = value;
-		}
-
-		internal bool IsAutoSize()
-		{
-			return autoSize;
 		}
 
 		internal bool IsLastLine(HtmlLine line)

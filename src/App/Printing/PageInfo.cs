@@ -23,6 +23,13 @@ namespace App.Printing
 		{
 			name = value;
 		}
+		/// <summary>
+		/// The name is the link's address; AccountImportForm reads it under this name.
+		/// </summary>
+		public string GetUrl()
+		{
+			return name;
+		}
 		internal PageInfo()
 		{
 		}
