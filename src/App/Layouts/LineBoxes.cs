@@ -483,7 +483,8 @@ namespace App.Layouts
 
 		/// <summary>
 		/// Puts every run on the common baseline. A superscript is raised and a subscript lowered
-		/// by its ratio (ShadowX, ShadowY) of its own ascent.
+		/// by its ratio (ShadowX, ShadowY) of its own ascent. An image without a baseline (not
+		/// aligned Middle or Bottom) hangs from the line top.
 		/// </summary>
 		private void Arrange()
 		{
@@ -495,7 +496,8 @@ namespace App.Layouts
 			height = 0f;
 			foreach (StyledLabel node in nodes)
 			{
-				node.SetPadding(baseline - Ascent(node));
+				bool hanging = node.GetImagePaint() != null && node.GetFontMetrics().BaselineOffset == 0f;
+				node.SetPadding(hanging ? 0f : baseline - Ascent(node));
 				height = Math.Max(height, node.GetPadding() + node.GetFontMetrics().TextHeight);
 			}
 		}
