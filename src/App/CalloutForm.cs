@@ -31,7 +31,7 @@ namespace App
 			/// Raw GDI region handle for the current rounded shape; zero means none has been
 			/// created yet, and each resize replaces it and deletes the previous one.
 			/// </summary>
-			private int m_RegionHandle = 0;
+			private long m_RegionHandle = 0;
 			private ResizeZone m_HoverZone = ResizeZone.None;
 			private ResizeZone m_ActiveZone = ResizeZone.None;
 			/// <summary>
@@ -565,7 +565,7 @@ namespace App
 
 				// The old handle is kept so it is deleted only after the new region has been
 				// assigned.
-				int handle = m_RegionHandle;
+				long handle = m_RegionHandle;
 
 				try
 				{

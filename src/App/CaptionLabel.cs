@@ -11,7 +11,7 @@ namespace App
 		/// <summary>
 		/// Transparent label that resizes itself to fit its caption text, using the tab text style.
 		/// </summary>
-		public class CaptionLabel : TransparentUserControl2
+		public class CaptionLabel : TransparentUserControl
 		{
 			private string m_Text;
 

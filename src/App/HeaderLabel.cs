@@ -12,7 +12,7 @@ namespace App
 		/// Transparent label that resizes itself to fit its header text, using the selected-tab
 		/// text style.
 		/// </summary>
-		public class HeaderLabel : TransparentUserControl2
+		public class HeaderLabel : TransparentUserControl
 		{
 			private string m_Text;
 

@@ -7,6 +7,7 @@ using App.Designers;
 using App.Layouts;
 using App2;
 using Articles;
+using Theme;
 
 namespace Dialogs
 {
@@ -16,6 +17,14 @@ namespace Dialogs
 		private IContainer components;
 
 		private MessageTextBox lbDescription;
+
+		private LightStyleProvider BTN_Select1;
+
+		private LightStyleProvider BTN_Select2;
+
+		private LightStyleProvider BTN_Select3;
+
+		private CheckableStyleProvider BTN_Cancel;
 
 		public ConfirmDialog()
 		{

@@ -162,7 +162,7 @@ namespace Dialogs
 		/// </summary>
 		/// <param name="isButtonDown">if set to <c>true</c> [is button down].</param>
 		/// <param name="isMouseOver">if set to <c>true</c> [is mouse over].</param>
-		protected override void OnVisualStateChanged(bool isButtonDown, bool isMouseOver)
+		protected override void OnCheckedChanged(bool isButtonDown, bool isMouseOver)
 		{
 			UpdateTitleColor();
 			base.OnCheckedChanged(isButtonDown, isMouseOver);

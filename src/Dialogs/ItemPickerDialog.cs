@@ -34,6 +34,10 @@ namespace Dialogs
 
 		private List<string> PrdtInfoKeyList;
 
+		private HighlightStyleProvider BTN_Decide;
+
+		private CheckableStyleProvider BTN_Cancel;
+
 		/// <summary>
 		/// 一覧の選択中行を取得
 		/// </summary>

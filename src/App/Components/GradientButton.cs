@@ -60,20 +60,14 @@ public class GradientButton : RoundedPanel, IButtonControl
 
 	private IContainer components = null;
 
-	protected bool IsCheckedState
+	protected bool IsCheckedState()
 	{
-		get
-		{
-			return isChecked;
-		}
+		return isChecked;
 	}
 
-	protected bool IsHoveredState
+	protected bool IsHoveredState()
 	{
-		get
-		{
-			return hovered;
-		}
+		return hovered;
 	}
 
 	[DefaultValue(typeof(Cursor), "Hand")]
@@ -490,17 +484,15 @@ public class GradientButton : RoundedPanel, IButtonControl
 		}
 	}
 
-	public bool IsPressed
+	public bool IsPressed()
 	{
-		get
-		{
-			bool result = pressed;
-			return result;
-		}
-		set
-		{
-			pressed = value;
-		}
+		bool result = pressed;
+		return result;
+	}
+
+	public void IsPressed(bool value)
+	{
+		pressed = value;
 	}
 
 	public DialogResult DialogResultValue

@@ -25,7 +25,7 @@ namespace App.Designers
         private TextStyle descriptionStyle = null;
         private ButtonState2 buttonState = ButtonState2.Normal;
 
-        private ButtonMode mode = ButtonMode.None;
+        private ButtonStyle mode = ButtonStyle.None;
 
         private Image icon = null;
         private int imageSize = 20;
@@ -142,7 +142,7 @@ namespace App.Designers
 
         [Category("Gecko")]
         [DefaultValue("None")]
-        public ButtonMode Mode
+        public ButtonStyle Mode
         {
             get
             {
@@ -609,11 +609,11 @@ namespace App.Designers
         }
 
         /// <summary>
-        /// Center and Both keep at least the current Height; Left and Both keep at least the
-        /// current Width.
+        /// Vertical and Both keep at least the current Height; Horizontal and Both keep at least
+        /// the current Width.
         /// </summary>
-        public bool StretchesHeight() => mode == ButtonMode.Center || mode == ButtonMode.Both;
-        public bool StretchesWidth() => mode == ButtonMode.Left || mode == ButtonMode.Both;
+        public bool StretchesHeight() => mode == ButtonStyle.Vertical || mode == ButtonStyle.Both;
+        public bool StretchesWidth() => mode == ButtonStyle.Horizontal || mode == ButtonStyle.Both;
 
         #endregion
     }

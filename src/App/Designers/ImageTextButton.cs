@@ -100,11 +100,11 @@ namespace App.Designers
 
 		[System.ComponentModel.Category("Gecko")]
 		[System.ComponentModel.DefaultValue("None")]
-		public global::App.Designers.ButtonStyle Stretch
+		public global::ButtonStyle Stretch
 		{
 			get
 			{
-				global::App.Designers.ButtonStyle result = this.stretch;
+				global::ButtonStyle result = this.stretch;
 				return result;
 			}
 			set
@@ -215,12 +215,12 @@ namespace App.Designers
 
 		public bool StretchesHeight()
 		{
-			return this.stretch == global::App.Designers.ButtonStyle.Vertical || this.stretch == global::App.Designers.ButtonStyle.Both;
+			return this.stretch == global::ButtonStyle.Vertical || this.stretch == global::ButtonStyle.Both;
 		}
 
 		public bool StretchesWidth()
 		{
-			return this.stretch == global::App.Designers.ButtonStyle.Horizontal || this.stretch == global::App.Designers.ButtonStyle.Both;
+			return this.stretch == global::ButtonStyle.Horizontal || this.stretch == global::ButtonStyle.Both;
 		}
 
 		private global::Theme.ThemeKind themeKind = global::Theme.ThemeKind.Default;
@@ -229,7 +229,7 @@ namespace App.Designers
 
 		private global::Theme.ButtonState2 buttonState = global::Theme.ButtonState2.Normal;
 
-		private global::App.Designers.ButtonStyle stretch = global::App.Designers.ButtonStyle.None;
+		private global::ButtonStyle stretch = global::ButtonStyle.None;
 
 		private global::System.Drawing.Image image = null;
 

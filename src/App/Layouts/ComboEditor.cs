@@ -13,7 +13,7 @@ namespace App.Layouts
     /// The designer adds snap lines so the editor can be aligned with neighbouring controls.
     /// </summary>
     [Designer(typeof(ComboDesigner))]
-	public class ComboEditor : TransparentUserControl2
+	public class ComboEditor : TransparentUserControl
     {
         private const int WidthBorderShowingImage = 8;
         private const int RightPaddingComboItemText = 2;

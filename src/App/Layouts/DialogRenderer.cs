@@ -65,20 +65,20 @@ namespace App.Layouts
         /// any other standard button. Non-standard buttons get state 4 and no background segment
         /// (-1).
         /// </summary>
-        private static void GetStandardButtonData(MenuItem ds, bool active, out int state, out int standardType)
+        private static void GetStandardButtonData(RenderItem ds, bool active, out int state, out int standardType)
         {
-            if (!ds.IsStandard)
+            if (!ds.IsEnabled)
             {
                 standardType = -1;
                 state = 4;
                 return;
             }
-            if (ds.IsMaximize)
+            if (ds.IsSelected)
             {
                 state = active ? 2 : 3;
                 standardType = 1;
             }
-            else if (ds.IsMinimize)
+            else if (ds.IsHovered)
             {
                 state = active ? 1 : 3;
                 standardType = 0;
@@ -220,7 +220,7 @@ namespace App.Layouts
         /// <param name="f">The form to draw the caption bar on.</param>
         /// <param name="wcr">The paint context of the window.</param>
         /// <returns>False, if the form is null.</returns>
-        public override bool PaintFrame(Form f, PaintContext wcr)
+        public override bool PaintFrame(Form f, RenderRow wcr)
         {
             if (f == null)
             {
@@ -233,27 +233,27 @@ namespace App.Layouts
             Rectangle headerRectangle = wcr.Bounds;
             headerRectangle.Location = Point.Empty;
             Rectangle bounds = headerRectangle;
-            Size borderSize = wcr.BorderSize;
+            Size borderSize = wcr.Size;
             // The caption band covers the top border plus the caption. For example, a border
             // height of 8 and a caption of 30 give a band 38 high.
-            bounds.Height = borderSize.Height + wcr.CaptionHeight;
+            bounds.Height = borderSize.Height + wcr.Index;
             Rectangle rectangle = bounds;
             Rectangle textBounds = bounds;
             // The text area leaves out the side borders and the top border.
             textBounds.Inflate(-borderSize.Width, 0);
             textBounds.Y += borderSize.Height;
             textBounds.Height -= borderSize.Height;
-            bool active = wcr.Active;
+            bool active = wcr.IsFocused;
             // The first segment of the caption band is used while the window is active and the
             // second while it is inactive. The same 0/1 rule applies to the frame and to the title
             // colour.
             borderPenActive.DrawLine(wcr.Graphics, bounds, active ? 0 : 1);
-            if (wcr.ShowIcon && f.Icon != null)
+            if (wcr.IsVisible && f.Icon != null)
             {
                 // The icon sits 6 px in from the text area and is centred vertically. A 38 px band
                 // with a 20 px icon puts it 9 px from the top.
                 textBounds.Location = new Point(textBounds.Left + 6, textBounds.Top);
-                textBounds.Size = wcr.IconSize;
+                textBounds.Size = wcr.ContentSize;
                 textBounds.Y = bounds.Y + (bounds.Height - textBounds.Height) / 2;
                 // Only the Default base theme draws the icon, but the title is still shifted past
                 // the icon space in every theme.
@@ -268,29 +268,29 @@ namespace App.Layouts
                 rectangle.X = textBounds.Right + 10;
                 textBounds.Width -= textBounds.Right;
             }
-            MenuItem[] iu = wcr.Buttons;
-            foreach (MenuItem ds in iu)
+            RenderItem[] iu = wcr.Items;
+            foreach (RenderItem ds in iu)
             {
                 // Tool windows use the smaller button background segments and glyph sets.
-                SegmentPainter cache = (wcr.IsToolWindow ? stbb : tibb);
-                GetStandardButtonData(ds, wcr.Active, out var state, out var standardType);
+                SegmentPainter cache = (wcr.IsExpanded ? stbb : tibb);
+                GetStandardButtonData(ds, wcr.IsFocused, out var state, out var standardType);
 
                 ImageSet glyphsList;
-                switch (ds.Kind)
+                switch (ds.Theme)
                 {
                     case SlotKind.Icon:
-                        glyphsList = wcr.IsToolWindow ? iconListSmall : iconList;
+                        glyphsList = wcr.IsExpanded ? iconListSmall : iconList;
                         break;
                     case SlotKind.Close:
-                        glyphsList = wcr.IsToolWindow ? tiax : ti;
+                        glyphsList = wcr.IsExpanded ? tiax : ti;
                         break;
                     case SlotKind.Maximize:
                         // While the window is maximized, the maximize slot shows the same glyph
                         // set as a minimized minimize slot, not its usual one.
-                        glyphsList = (!maximized) ? (wcr.IsToolWindow ? ticax : tica) : (wcr.IsToolWindow ? tiacx : tiac);
+                        glyphsList = (!maximized) ? (wcr.IsExpanded ? ticax : tica) : (wcr.IsExpanded ? tiacx : tiac);
                         break;
                     case SlotKind.Minimize:
-                        glyphsList = (!minimized) ? (wcr.IsToolWindow ? ticacx : ticac) : (wcr.IsToolWindow ? tiacx : tiac);
+                        glyphsList = (!minimized) ? (wcr.IsExpanded ? ticacx : ticac) : (wcr.IsExpanded ? tiacx : tiac);
                         break;
                     // Slots of any other kind are skipped completely, so their width is not taken
                     // off the title area.
@@ -304,7 +304,7 @@ namespace App.Layouts
                     cache.DrawLine(wcr.Graphics, ds.Bounds, standardType);
                 }
                 Rectangle bounds2 = ds.Bounds;
-                if (ds.Kind == SlotKind.Icon)
+                if (ds.Theme == SlotKind.Icon)
                 {
                     // The icon slot draws the whole image at its natural size, inset 7 px from the
                     // slot corner.
@@ -320,7 +320,7 @@ namespace App.Layouts
                     bounds2.Y++;
                     glyphsList.DrawBackgroundAtIndex(wcr.Graphics, state, bounds2, Rectangle.Empty, InternalStates.Enabled, InternalStates.Enabled);
                 }
-                if (ds.Kind == SlotKind.Icon)
+                if (ds.Theme == SlotKind.Icon)
                 {
                     // The caption text for the icon slot starts 10 px after the glyph and is
                     // CaptionWidth - 30 wide.
@@ -339,7 +339,7 @@ namespace App.Layouts
                         // A new font is created on every paint. Tool windows use the system small
                         // caption font instead.
                         Font font = new Font(ResourceStrings.ajki(), 12f, FontStyle.Regular, GraphicsUnit.Point, 0);
-                        Font font2 = (wcr.IsToolWindow ? SystemFonts.SmallCaptionFont : font);
+                        Font font2 = (wcr.IsExpanded ? SystemFonts.SmallCaptionFont : font);
                         TextRenderer.DrawText(wcr.Graphics, CaptionText, font2, bounds3, active ? scfont : scinactivefont, flags);
                     }
                 }
@@ -347,7 +347,7 @@ namespace App.Layouts
                 rectangle.Width -= ds.Bounds.Width;
             }
             // The title is drawn only when there is text and the remaining area is not empty.
-            if (!string.IsNullOrEmpty(wcr.Text) && !rectangle.IsEmpty)
+            if (!string.IsNullOrEmpty(wcr.Title) && !rectangle.IsEmpty)
             {
                 TextFormatFlags flags2 = TextFormatFlags.EndEllipsis | TextFormatFlags.VerticalCenter | TextFormatFlags.PreserveGraphicsClipping;
                 if (textalign)
@@ -355,8 +355,8 @@ namespace App.Layouts
                     flags2 |= TextFormatFlags.HorizontalCenter;
                 }
                 Font font3 = new Font(ResourceStrings.afff(), 11f, FontStyle.Bold, GraphicsUnit.Point, 0);
-                Font font4 = (wcr.IsToolWindow ? SystemFonts.SmallCaptionFont : font3);
-                TextRenderer.DrawText(wcr.Graphics, wcr.Text, font4, rectangle, active ? scfont : scinactivefont, flags2);
+                Font font4 = (wcr.IsExpanded ? SystemFonts.SmallCaptionFont : font3);
+                TextRenderer.DrawText(wcr.Graphics, wcr.Title, font4, rectangle, active ? scfont : scinactivefont, flags2);
             }
             // The caption band is excluded from the clip so the frame border does not paint over
             // it. The clip is then reset so later painting is not limited.
@@ -380,7 +380,7 @@ namespace App.Layouts
         {
         }
 
-        protected override void ResolveStyle(ThemeKind part, ButtonState2 state, out TextStyle fore, out TextStyle back)
+        protected override void ResolveAppearance(ThemeKind part, ButtonState2 state, out TextStyle fore, out TextStyle back)
         {
             RenderButton(state, out fore, out back);
         }
@@ -429,7 +429,7 @@ namespace App.Layouts
         /// <summary>
         /// Danger gets the upper-case style. Every other kind gets the mixed-case accent style.
         /// </summary>
-        protected override void ResolveStyle(ThemeKind part, ButtonState2 state, out TextStyle fore, out TextStyle back)
+        protected override void ComputeAppearance(ThemeKind part, ButtonState2 state, out TextStyle fore, out TextStyle back)
         {
             if (part == ThemeKind.Danger)
             {
@@ -507,7 +507,7 @@ namespace App.Layouts
         /// Success, Danger and Primary have their own styles. All other kinds use
         /// RenderDefaultButton. The order of the case labels has no effect on which one is chosen.
         /// </summary>
-        protected override void ResolveStyle(ThemeKind part, ButtonState2 state, out TextStyle fore, out TextStyle back)
+        protected override void ComputeAppearance(ThemeKind part, ButtonState2 state, out TextStyle fore, out TextStyle back)
         {
             switch (part)
             {
@@ -650,7 +650,7 @@ namespace App.Layouts
         /// Both branches give upper-case captions. Danger differs only in that Disabled uses the
         /// base colour rather than a paler tint.
         /// </summary>
-        protected override void ResolveStyle(ThemeKind part, ButtonState2 state, out TextStyle fore, out TextStyle back)
+        protected override void ComputeAppearance(ThemeKind part, ButtonState2 state, out TextStyle fore, out TextStyle back)
         {
             if (part == ThemeKind.Danger)
             {
@@ -745,7 +745,7 @@ namespace App.Layouts
         /// <summary>
         /// Every theme kind has its own style, and any kind not listed uses RenderDefaultButton.
         /// </summary>
-        protected override void ResolveStyle(ThemeKind part, ButtonState2 state, out TextStyle fore, out TextStyle back)
+        protected override void ComputeAppearance(ThemeKind part, ButtonState2 state, out TextStyle fore, out TextStyle back)
         {
             switch (part)
             {

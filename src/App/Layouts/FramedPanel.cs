@@ -10,13 +10,13 @@ namespace App.Layouts
     /// <summary>
     /// 带圆角边框的对话框容器
     /// </summary>
-    public class FramedPanel : TransparentUserControl2
+    public class FramedPanel : TransparentUserControl
     {
         /// <summary>
         /// 文字颜色
         /// </summary>
         [DefaultValue(typeof(Color), "0x333333")]
-        public override Color TextColor
+        public override Color ForeColor
         {
             get
             {
@@ -107,7 +107,7 @@ namespace App.Layouts
 
 
 
-        private int regionHandle = 0;
+        private long regionHandle = 0;
         private bool altBorder = false;
         private ThemeKind theme;
         private System.Windows.Forms.Control hostControl;
@@ -129,7 +129,7 @@ namespace App.Layouts
         {
             base.OnResize(e);
 
-            int region_temp = this.regionHandle;
+            long region_temp = this.regionHandle;
 
             try
             {

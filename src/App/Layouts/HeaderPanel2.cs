@@ -4,7 +4,7 @@ using Theme;
 
 namespace App.Layouts
 {
-	public partial class HeaderPanel2 : TransparentUserControl2
+	public partial class HeaderPanel2 : TransparentUserControl
 	{
         [System.ComponentModel.Category("Gecko")]
         [System.ComponentModel.Editor("System.ComponentModel.Design.MultilineStringEditor, System.Design", typeof(System.Drawing.Design.UITypeEditor))]

@@ -10,7 +10,7 @@ namespace App.Layouts;
 /// </summary>
 public class SeparatorPanel : TransparentUserControl
 {
-	private TransparentUserControl2 line = new TransparentUserControl2();
+	private TransparentUserControl line = new TransparentUserControl();
 
 	public Color SeparatorColor
 	{

@@ -5,7 +5,7 @@ using System.ComponentModel;
 namespace Theme
 {
 	[Designer("System.Windows.Forms.Design.ParentControlDesigner, System.Design", typeof(System.ComponentModel.Design.IDesigner))]
-	public class TransparentUserControl2 : UserControl
+	public class TransparentUserControl : UserControl
 	{
 		[DefaultValue(typeof(Color), "Transparent")]
 		public override Color BackColor
@@ -32,10 +32,18 @@ namespace Theme
 		/// <summary>
 		/// Starts with a transparent background and a 9.75-point font.
 		/// </summary>
-		public TransparentUserControl2() : base()
+		public TransparentUserControl() : base()
 		{
 			base.BackColor = Color.Transparent;
 			base.Font = new Font(App2.ResourceStrings.DefaultFontFamily(), 9.75f, FontStyle.Regular);
+		}
+
+		/// <summary>
+		/// The designer code's name for setting TabIndex.
+		/// </summary>
+		public void SetLayoutIndex(int value)
+		{
+			TabIndex = value;
 		}
 	}
 }
