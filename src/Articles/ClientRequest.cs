@@ -250,6 +250,23 @@ namespace Articles
 			return this.headers;
 		}
 
+		internal HttpRequest fbt()
+		{
+			return this.headers;
+		}
+
+		public ClientSocket ClientPipe
+		{
+			get { return this.ClientConnection; }
+			set { this.ClientConnection = value; }
+		}
+
+		internal ClientSocket fbo
+		{
+			get { return this.ClientConnection; }
+			set { this.ClientConnection = value; }
+		}
+
 		public void SetHeader(string c, string m)
 		{
 			if (this.headers == null)

@@ -156,6 +156,11 @@ namespace Relay
             }
         }
 
+        internal string aqgx
+        {
+            get { return this.UserInfo; }
+        }
+
         [Tag("String representing the HTTP Request path, e.g. '/path.htm'.")]
         public string Path
         {

@@ -216,7 +216,7 @@ namespace Relay
             try
             {
                 App.Networking.AppRuntime.flz(App2.ResourceStrings.aofp());
-                ((App.Networking.mp)source).__nabfbd10daf8965c8860b3582(result);
+                ((App.Networking.ProxyChannel)source).__nabfbd10daf8965c8860b3582(result);
             }
             catch (Exception ex)
             {

@@ -141,18 +141,18 @@ namespace App.Networking
         /// <summary>
         /// The setter is private, so the value cannot change after construction.
         /// </summary>
-        private App.Printing.ov value;
+        private App.Printing.WebSocketMessage value;
         [System.Runtime.CompilerServices.SpecialName]
-        public App.Printing.ov Value()
+        public App.Printing.WebSocketMessage Value()
         {
             return value;
         }
         [System.Runtime.CompilerServices.SpecialName]
-        private void Value(App.Printing.ov newValue)
+        private void Value(App.Printing.WebSocketMessage newValue)
         {
             value = newValue;
         }
-        public ValueEventArgs(App.Printing.ov value)
+        public ValueEventArgs(App.Printing.WebSocketMessage value)
         {
             Value(value);
         }

@@ -189,6 +189,28 @@ namespace App.Networking
                 response = value;
             }
         }
+        public HttpResponse GetHeaders()
+        {
+            return response;
+        }
+        internal HttpResponse gcb()
+        {
+            return response;
+        }
+        internal void gbu(HttpResponse value)
+        {
+            SetMessage(value);
+        }
+        public ResponseChannel ServerPipe
+        {
+            get { return Channel; }
+            set { Channel = value; }
+        }
+        internal ResponseChannel gbi
+        {
+            get { return Channel; }
+            set { Channel = value; }
+        }
         public string GetHeader(string name)
         {
             if (response != null)

@@ -56,6 +56,22 @@ namespace App.Networking {
       }
       return text.Length;
     }
+
+    internal static int GetLength(string text) {
+      return SafeLength(text);
+    }
+
+    internal static bool gqr(string text, string value) {
+      return EqualsIgnoreCase(text, value);
+    }
+
+    internal static bool gqs(string text, string value) {
+      return text != null && StartsWithIgnoreCase(text, value);
+    }
+
+    internal static bool gqq(string text, params string[] toMatch) {
+      return text != null && StartsWithAny(text, toMatch);
+    }
   }
 }
 
