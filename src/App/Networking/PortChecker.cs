@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;
 
 namespace App.Networking
@@ -19,38 +18,33 @@ namespace App.Networking
         /// </summary>
         internal static string DescribePortOwner(int port)
         {
+            int processId;
             try
             {
-                int processId = Environment.OSVersion.Platform == PlatformID.Win32NT ? FindWindowsListener(port) : FindProcListener(port);
-                if (processId < 0)
-                {
-                    return IsListening(port) ? "?" : null;
-                }
-                try
-                {
-                    return Process.GetProcessById(processId).ProcessName + ":" + processId;
-                }
-                catch (Exception)
-                {
-                    return processId.ToString();
-                }
+                processId = Environment.OSVersion.Platform == PlatformID.Win32NT ? FindWindowsListener(port) : FindProcListener(port);
+            }
+            catch (Exception ex)
+            {
+                // Without a table the port is taken as free; binding will tell otherwise.
+                AppRuntime.Log.Write("The TCP table could not be read: {0}", ex.Message);
+                return null;
+            }
+            if (processId == -1)
+            {
+                return null;
+            }
+            if (processId == -2)
+            {
+                return "?";
+            }
+            try
+            {
+                return Process.GetProcessById(processId).ProcessName + ":" + processId;
             }
             catch (Exception)
             {
-                return IsListening(port) ? "?" : null;
+                return processId.ToString();
             }
-        }
-
-        private static bool IsListening(int port)
-        {
-            foreach (IPEndPoint listener in IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners())
-            {
-                if (listener.Port == port)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         /// <summary>
@@ -103,7 +97,8 @@ namespace App.Networking
                 {
                 }
             }
-            return -1;
+            // Listening, but in a process this user may not look into.
+            return -2;
         }
 
         [DllImport("libc", EntryPoint = "readlink", SetLastError = true)]
