@@ -16,9 +16,9 @@ using Org.BouncyCastle.X509;
 namespace App.Networking
 {
     /// <summary>
-    /// The proxy's own certificate authority: a root made once (its certificate and key can be
-    /// saved and loaded again as base64 text) and, per host, a certificate signed by it that the
-    /// proxy shows the client when it decrypts a tunnel.
+    /// The proxy's own certificate authority: a root made once and kept in the settings (Cert and
+    /// CertKey, base64) and, per host, a certificate signed by it that the proxy shows the client
+    /// when it decrypts a tunnel.
     /// </summary>
     public static class CertificateProvider
     {
@@ -42,12 +42,6 @@ namespace App.Networking
         public static event EventHandler<CertificateValidationEventArgs> ValidateServerCertificate;
 
         /// <summary>
-        /// Raised when a root has been made, with its certificate and key as base64 text for
-        /// saving.
-        /// </summary>
-        public static event EventHandler<ValueEventArgs<string[]>> RootCreated;
-
-        /// <summary>
         /// Whether a root is in memory.
         /// </summary>
         public static bool HasCertificate()
@@ -56,14 +50,26 @@ namespace App.Networking
         }
 
         /// <summary>
-        /// Whether a saved root has been loaded.
+        /// Whether the settings hold a root (Cert and CertKey).
         /// </summary>
         public static bool IsConfigured()
         {
-            return rootKey != null && !createdThisRun;
+            Brisato.Settings settings = GetSettings();
+            return settings != null && !string.IsNullOrEmpty(settings.Cert) && !string.IsNullOrEmpty(settings.CertKey);
         }
 
-        private static bool createdThisRun;
+        private static Brisato.Settings GetSettings()
+        {
+            try
+            {
+                return Brisato.Settings.Default;
+            }
+            catch (Exception ex)
+            {
+                AppRuntime.Log.Write("The settings are not available, the root certificate is kept in memory: {0}", ex.Message);
+                return null;
+            }
+        }
 
         /// <summary>
         /// Whether the root is among the current user's trusted roots.
@@ -101,9 +107,9 @@ namespace App.Networking
 
         /// <summary>
         /// Uses a saved root: certificate and private key (PKCS#8) as base64. Returns false when
-        /// they do not load; a new root is then made on first use.
+        /// they do not load; a new root is then made.
         /// </summary>
-        public static bool LoadRoot(string certificate, string key)
+        private static bool LoadRoot(string certificate, string key)
         {
             if (string.IsNullOrEmpty(certificate) || string.IsNullOrEmpty(key))
             {
@@ -118,7 +124,6 @@ namespace App.Networking
                     root = loaded;
                     rootKey = loadedKey;
                     rootCertificate = new X509Certificate2(loaded.GetEncoded());
-                    createdThisRun = false;
                     issued.Clear();
                 }
                 return true;
@@ -181,9 +186,18 @@ namespace App.Networking
             return args.Result() == ErrorKind.ForceValid;
         }
 
+        /// <summary>
+        /// Loads the root from the settings, or makes one and puts it there (written with the
+        /// settings file).
+        /// </summary>
         private static void EnsureRoot()
         {
             if (rootKey != null)
+            {
+                return;
+            }
+            Brisato.Settings settings = GetSettings();
+            if (settings != null && LoadRoot(settings.Cert, settings.CertKey))
             {
                 return;
             }
@@ -196,12 +210,10 @@ namespace App.Networking
             root = generator.Generate(new Asn1SignatureFactory("SHA256WITHRSA", pair.Private, random));
             rootKey = pair.Private;
             rootCertificate = new X509Certificate2(root.GetEncoded());
-            createdThisRun = true;
-            EventHandler<ValueEventArgs<string[]>> handler = RootCreated;
-            if (handler != null)
+            if (settings != null)
             {
-                string key = Convert.ToBase64String(PrivateKeyInfoFactory.CreatePrivateKeyInfo(rootKey).GetDerEncoded());
-                handler(null, new ValueEventArgs<string[]>(new string[] { Convert.ToBase64String(root.GetEncoded()), key }));
+                settings.Cert = Convert.ToBase64String(root.GetEncoded());
+                settings.CertKey = Convert.ToBase64String(PrivateKeyInfoFactory.CreatePrivateKeyInfo(rootKey).GetDerEncoded());
             }
         }
 
