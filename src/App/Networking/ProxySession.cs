@@ -85,6 +85,8 @@ namespace App.Networking
 
         private EventHandler<SessionStateArgs> stateChanged;
 
+        private EventHandler<SessionStateArgs> completed;
+
         /// <summary>
         /// A session on a client connection; server is set when the session continues on an
         /// already connected (and secured) server connection.
@@ -304,9 +306,12 @@ namespace App.Networking
             isTunnel = tunnel;
         }
 
+        /// <summary>
+        /// Adds a handler called once, when the session has ended.
+        /// </summary>
         public void gfd(EventHandler<SessionStateArgs> handler)
         {
-            AddStateChangedHandler(handler);
+            completed = (EventHandler<SessionStateArgs>)Delegate.Combine(completed, handler);
         }
 
         public void AddStateChangedHandler(EventHandler<SessionStateArgs> handler)
@@ -410,10 +415,7 @@ namespace App.Networking
                     // Nothing usable was read: the client closed or sent garbage; an error reply,
                     // if one was made, has already gone back.
                     CloseConnections();
-                    if (state < IndexKind.Done)
-                    {
-                        Finish(IndexKind.Aborted);
-                    }
+                    Finish(state >= IndexKind.Done ? state : IndexKind.Aborted);
                     return;
                 }
                 geo = gem.ReadRequestBody();
@@ -464,43 +466,10 @@ namespace App.Networking
                 StartTunnel();
                 return;
             }
-            while (true)
+            if (!Exchange())
             {
-                try
-                {
-                    gel.SendRequestBody();
-                }
-                catch (Exception ex)
-                {
-                    if (gel.ShouldRetry())
-                    {
-                        // A pooled connection had gone stale: connect afresh once.
-                        gel.Reset(false);
-                        gel.BeginTransfer(new AsyncCallback(OnConnected));
-                        return;
-                    }
-                    gem.SendErrorResponse(502, "Send Failure", "Sending the request to the server failed: " + ByteUtil.gon(ByteUtil.DescribeException(ex)));
-                    gel.AbortChannel();
-                    gel.FinishChannel();
-                    Finish(IndexKind.Aborted);
-                    return;
-                }
-                break;
-            }
-            aqhm = IndexKind.ReadingResponse;
-            if (!gel.ReceiveLoop())
-            {
-                gel.AbortChannel();
-                gel.FinishChannel();
-                if (state < IndexKind.Done && !gel.IsHeadersForwarded())
-                {
-                    gem.SendErrorResponse(502, "Receive Failure", "Reading the server's response failed for " + ByteUtil.gon(aqho));
-                }
-                CloseConnections();
-                Finish(IndexKind.Aborted);
                 return;
             }
-            gep = gel.TakeBody();
             aqhm = IndexKind.SendingResponse;
             bool streamed = gfe(ExtendedFlags.gfk);
             if (!streamed)
@@ -520,24 +489,91 @@ namespace App.Networking
         }
 
         /// <summary>
-        /// Answers a CONNECT with 200 once the server is connected, then relays the tunnel:
-        /// decrypted by TunnelRelay or passed through as bytes.
+        /// Sends the request and reads the response. Returns false when the session ended on the
+        /// way (an error reply has then gone back).
+        /// </summary>
+        private bool Exchange()
+        {
+            try
+            {
+                gel.SendRequestBody();
+            }
+            catch (Exception ex)
+            {
+                if (gel.ShouldRetry())
+                {
+                    // A pooled connection had gone stale: connect afresh once.
+                    gel.Reset(true);
+                    gel.BeginTransfer(new AsyncCallback(OnConnected));
+                    return false;
+                }
+                gem.SendErrorResponse(502, "Send Failure", "Sending the request to the server failed: " + ByteUtil.gon(ByteUtil.DescribeException(ex)));
+                gel.AbortChannel();
+                gel.FinishChannel();
+                Finish(IndexKind.Aborted);
+                return false;
+            }
+            aqhm = IndexKind.ReadingResponse;
+            if (!gel.ReceiveLoop())
+            {
+                gel.AbortChannel();
+                gel.FinishChannel();
+                if (state < IndexKind.Done && !gel.IsHeadersForwarded())
+                {
+                    gem.SendErrorResponse(502, "Receive Failure", "Reading the server's response failed for " + ByteUtil.gon(aqho));
+                }
+                CloseConnections();
+                Finish(IndexKind.Aborted);
+                return false;
+            }
+            gep = gel.TakeBody();
+            return true;
+        }
+
+        /// <summary>
+        /// Answers a CONNECT once the server is connected (through a gateway, the gateway's answer
+        /// is passed on), then relays the tunnel: decrypted by TunnelRelay when decryption is on,
+        /// else passed through as bytes by RelaySession.
         /// </summary>
         private void StartTunnel()
         {
-            HttpResponse established = new HttpResponse(ProxySettings.DefaultEncoding);
-            established.SetStatus2(200, "Connection Established");
-            established.HttpVersion = gem.GetHeaders().HttpVersion;
-            gel.gbu(established);
+            ClientSocket client = gem.ClientConnection;
+            if (gel.Connected)
+            {
+                if (!Exchange())
+                {
+                    return;
+                }
+                if (aqhv != 200 || client == null)
+                {
+                    gfk(false);
+                    Finish(IndexKind.Done);
+                    return;
+                }
+            }
+            else
+            {
+                if (client == null)
+                {
+                    Finish(IndexKind.Done);
+                    return;
+                }
+                HttpResponse established = new HttpResponse(ProxySettings.DefaultEncoding);
+                established.SetStatus2(200, "Connection Established");
+                established.HttpVersion = gem.GetHeaders().HttpVersion;
+                gel.gbu(established);
+            }
             gee.gmj = DateTime.Now;
-            gem.ClientConnection.Send(established.GetBytes(true, true));
-            aqhm = IndexKind.Done;
-            TunnelRelay.StartRelay(this);
-            if (gdy == null)
+            client.Send(gel.ResponseMessage().GetBytes(true, true));
+            if (ProxySettings.AutoStart)
+            {
+                TunnelRelay.StartRelay(this);
+            }
+            else
             {
                 RelaySession.Start(this, true);
             }
-            AppRuntime.RaiseSessionComplete(this);
+            Finish(IndexKind.Done);
         }
 
         /// <summary>
@@ -615,6 +651,12 @@ namespace App.Networking
             {
                 gel.Channel.ful();
                 gel.Channel = null;
+            }
+            EventHandler<SessionStateArgs> handler = completed;
+            completed = null;
+            if (handler != null)
+            {
+                handler(this, new SessionStateArgs(finalState, finalState));
             }
             AppRuntime.RaiseSessionComplete(this);
         }
