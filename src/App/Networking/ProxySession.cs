@@ -393,9 +393,17 @@ namespace App.Networking
         /// </summary>
         public void gff(object state)
         {
+            Guard(Execute);
+        }
+
+        /// <summary>
+        /// Runs a step; an unexpected failure ends the session and closes its connections.
+        /// </summary>
+        private void Guard(SimpleHandler step)
+        {
             try
             {
-                Execute();
+                step();
             }
             catch (Exception ex)
             {
@@ -440,16 +448,7 @@ namespace App.Networking
         /// </summary>
         private void OnConnected(IAsyncResult result)
         {
-            try
-            {
-                Continue();
-            }
-            catch (Exception ex)
-            {
-                AppRuntime.ReportError(ex, "Session #" + aqht);
-                CloseConnections();
-                Finish(IndexKind.Aborted);
-            }
+            Guard(Continue);
         }
 
         private void Continue()
