@@ -27,6 +27,11 @@ namespace Core
             }
         }
 
+        public void Debug(string message, params object[] parameters)
+        {
+            Relay(Logger.LogLevel.Debug, string.Format(App2.ResourceStrings.LogLineFormat(), DateTime.Now.ToString(App2.ResourceStrings.TimestampFormat()), FormatMessage(message, parameters)));
+        }
+
         public void Info(string message, params object[] parameters)
         {
             Relay(Logger.LogLevel.Information, string.Format(App2.ResourceStrings.LogLineFormat(), DateTime.Now.ToString(App2.ResourceStrings.TimestampFormat()), FormatMessage(message, parameters)));

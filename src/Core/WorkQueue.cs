@@ -36,6 +36,8 @@ namespace Core
             }
         }
 
+        long QueueBase.Count() { return Count; }
+
         public HttpRequestSettings Dequeue()
         {
             rwLock.EnterWriteLock();

@@ -99,7 +99,7 @@ namespace App.Model
 
         public virtual int Submit(ParameterizedThreadStart start, object parameter, EventHandler<ITaskInfo> callback = null)
         {
-            Core.ThreadRunner runner = new Core.ThreadRunner(start, parameter);
+            global::Core.ThreadRunner runner = new global::Core.ThreadRunner(start, parameter);
             if (callback != null)
             {
                 runner.AddCallback(callback);
@@ -109,7 +109,7 @@ namespace App.Model
 
         public virtual int Submit(ThreadStart start)
         {
-            return Submit(new Core.ThreadRunner(start), true);
+            return Submit(new global::Core.ThreadRunner(start), true);
         }
 
         /// <summary>

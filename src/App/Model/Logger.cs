@@ -137,7 +137,9 @@ namespace App.Model
 			Info,
 			Warn,
 			Error,
-			Fatal
+			Fatal,
+			Information = Info,
+			Warning = Warn
 		}
 
 		public enum LogTarget
