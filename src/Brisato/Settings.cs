@@ -45,6 +45,7 @@ namespace Brisato
 		public string Key = String.Empty;
 		public bool AutoOpenDirAfterExport = true;
 		public string LicenseServerUrl = "http://127.0.0.1:7790/";
+		public string WeixinServerUrl = String.Empty;
 		[XmlIgnore]
 		internal int MaximumAccountAdded
 		{

@@ -17,7 +17,7 @@ namespace Relay
         private readonly Dictionary<string, ArticleShort> knownArticles = new Dictionary<string, ArticleShort>();
         private readonly HashSet<string> contentKeys = new HashSet<string>();
         private readonly HashSet<string> readKeys = new HashSet<string>();
-        private readonly Parsing.CrawlLogger logger = new Parsing.CrawlLogger();
+        private readonly Core.CrawlLogger logger = new Core.CrawlLogger();
         private DateTime lastListRequest = DateTime.MinValue;
         private DateTime lastReadRequest = DateTime.MinValue;
 
@@ -42,21 +42,21 @@ namespace Relay
         {
             this.settings = settings;
             LoadSession(m);
-            this.adcd(1);
+            this.MaxConcurrency = 1;
 
-            this.adcf(800);
+            this.ThrottleMilliseconds = 800;
 
 
-            this.articleStore = new DataStore(Database.MainConnectionString, System.Data.SQLite.SQLiteFactory.Instance);
-            this.contentStore = new DataStore(Database.LogConnectionString, System.Data.SQLite.SQLiteFactory.Instance);
+            this.articleStore = new DataStore(Database.MainConnectionString(), System.Data.SQLite.SQLiteFactory.Instance);
+            this.contentStore = new DataStore(Database.LogConnectionString(), System.Data.SQLite.SQLiteFactory.Instance);
 
-            foreach (Brisato.Entities.ArticleShort art in this.articleStore.Query<ArticleShort>("SELECT id,account,biz,messageId,idx,content_crawled,read_crawled FROM Article WHERE account=@account;", bizId))
+            foreach (Brisato.Entities.ArticleShort art in this.articleStore.Query<ArticleShort>("SELECT id,account,biz,messageId,idx,content_crawled,read_crawled FROM Article WHERE account=@account;", new { account = accountName }))
             {
                 knownArticles[art.messageId.ToString() + "-" + art.idx.ToString()] = art;
             }
             if (settings.ShowAudio && !settings.ShowVideos && !settings.ShowLinks)
             {
-                this.adcd(10);
+                this.MaxConcurrency = 10;
             }
         }
 
@@ -77,26 +77,26 @@ namespace Relay
             return settings;
         }
 
-        protected override CrawlState GetState()
+        protected override CrawlState Logger
         {
-            return logger;
+            get { return logger; }
         }
 
         public Action<Logger.LogLevel, string> GetLogHandler()
         {
-            return logger.adlh;
+            return logger.Sink;
         }
 
         public void SetLogHandler(Action<Logger.LogLevel, string> c)
         {
-            logger.adlh = c;
+            logger.Sink = c;
         }
 
-        public override IEnumerable<HttpRequestSettings> GenerateRequests()
+        public override IEnumerable<HttpRequestSettings> GetPendingItems()
         {
             if (settings.ShowVideos)
             {
-                string text = string.Format("https://mp.weixin.qq.com/cgi-bin/appmsg?action=list_ex&token={0}&fakeid={1}&begin=0&count=5&query=&type=9&lang=zh_CN&f=json&ajax=1&random={2}&x5=0&appmsg_token={3}&cookie_count=1"
+                string text = string.Format("https://mp.weixin.qq.com/mp/profile_ext?action=getmsg&__biz={0}&offset={1}&count=5&uin={2}&key={3}&pass_ticket={4}&appmsg_token={5}&x5=0&f=json"
                     , bizId
                     , settings.RetryCount
                     , uin
@@ -113,7 +113,7 @@ namespace Relay
                 t机器.StringParameters[App2.ResourceStrings.aiaq()] = App2.ResourceStrings.aoax();
                 t机器.StringParameters[App2.ResourceStrings.anjt()] = App2.ResourceStrings.aoay();
 
-                Interlocked.Increment(ref this.adcg().adjd);
+                Interlocked.Increment(ref this.Statistics.QueuedCount);
 
                 yield return t机器;
             }
@@ -124,7 +124,7 @@ namespace Relay
                 {
                     if (contentKeys.Add(art.Key))
                     {
-                        Interlocked.Increment(ref this.adcg().adjd);
+                        Interlocked.Increment(ref this.Statistics.QueuedCount);
                         yield return this.CreateContentRequest(art);
                     }
                 }
@@ -133,18 +133,18 @@ namespace Relay
             //阅读数修复
             if (settings.ShowLinks)
             {
-                foreach (Article art in this.articleStore.Query<Article>("SELECT * FROM Article WHERE account=@account AND (read_crawled=0 OR read_num=0 OR read_num=-1) order by publicTime desc;", bizId))
+                foreach (Article art in this.articleStore.Query<Article>("SELECT * FROM Article WHERE account=@account AND (read_crawled=0 OR read_num=0 OR read_num=-1) order by publicTime desc;", new { account = accountName }))
                 {
                     if (readKeys.Add(art.Key))
                     {
-                        Interlocked.Increment(ref this.adcg().adjd);
+                        Interlocked.Increment(ref this.Statistics.QueuedCount);
                         yield return this.CreateReadRequest(art);
                     }
                 }
             }
         }
 
-        public override void ThrottleRequest(HttpRequestSettings c)
+        public override void OnItemStarting(HttpRequestSettings c)
         {
 
             if (Utilities2.CredentialValidator.adav(c.Identifier, App2.ResourceStrings.aoak()))
@@ -176,7 +176,7 @@ Connection: keep-alive
 Cache-Control: max-age=0
 Upgrade-Insecure-Requests: 1
 Accept: text/html,application/xhtml+xml,application/xml;q=0.9,image/webp,image/apng,*/*;q=0.8
-Cookie: devicetype=iOS12.2; clientversion=1737103f; pass_ticket=" + ConfigReader.adbk(passTicket) + @"; appmsg_token=" + ConfigReader.adbk(appmsgToken) + @"; wap_sid2=
+Cookie: devicetype=iOS12.2; clientversion=1737103f; pass_ticket=" + ConfigReader.UrlEncode(passTicket) + @"; appmsg_token=" + ConfigReader.UrlEncode(appmsgToken) + @"; wap_sid2=
 Accept-Encoding: gzip, deflate
 Accept-Language: zh-CN,zh-Hans;q=0.9
 X-Requested-With: XMLHttpRequest
@@ -186,7 +186,7 @@ Discard-Response: true";
             string fh = string.Format(@"__biz={0}&comment_id={1}&e2={2}&idx={3}&is_only_read=1&itemidx={3}&jsapiInit=0&jsapi_time={2}&jsapi_uin={4}&jsapi_url=doc/mp/reciprocate/reciprocateWxJs.html%3Fid%3D335470211727872&linkid=LINK_ID_PLACEHOLDER&mid={4}&pageType=mpAndPersonalIndex&pagekey=PAGE_KEY_PLACEHOLDER&report_ref=QB_MCT_MESSAGE&scene=0&ssn={2}&ssnReferrer={2}&tmpl_theme=light&url={5}", bizId, c.comment_id, bj_sr_time, c.idx, c.messageId, pp);
             //构造机器请求
             HttpRequestSettings t机器 = new HttpRequestSettings();
-            t机器.Identifier = requestheaders;
+            t机器.Identifier = string.Format("https://mp.weixin.qq.com/mp/getappmsgext?f=json&uin={0}&key={1}&pass_ticket={2}&appmsg_token={3}&x5=0", uin, sessionKey, passTicket, appmsgToken);
             t机器.Label = fh;
             t机器.ObjectParameters["Article"] = c;
             t机器.Handler = new CallbackHandler(this.HandleReadResponse);
@@ -223,9 +223,9 @@ Discard-Response: true";
             int tt = 0;
             while (tt++ < p)
             {
-                var obj = c.Items["机器"] as HttpRequestSettings;
-                this.adcd(obj);
-                c = CrawlJobBase.adcd(obj, m, 7);
+                var obj = c.Items[App2.ResourceStrings.RequestSettingsKey()] as HttpRequestSettings;
+                this.OnItemStarting(obj);
+                c = CrawlJobBase.SendRequest(obj, m, 7);
                 if (c.StatusCode == HttpStatusCode.OK)
                 {
                     return c;
@@ -234,32 +234,32 @@ Discard-Response: true";
             return c;
         }
 
-        public override void HandleListResponse(ResponseData c)
+        public override void OnResponse(ResponseData c)
         {
-            var obj = c.Items["机器"] as HttpRequestSettings;
+            var obj = c.Items[App2.ResourceStrings.RequestSettingsKey()] as HttpRequestSettings;
             if (c.StatusCode == HttpStatusCode.OK)
             {
                 int errno, total_count, ret
                    , count;
-                JsonNode json = JsonParser.adiz(c.ContentType2);
-                errno = json.__nabfbd10daf8965c8860b3582(App2.ResourceStrings.aobc()).__n5b09f1760f9afd982528ff0e();
-                total_count = json.__nabfbd10daf8965c8860b3582("total_count").__n5b09f1760f9afd982528ff0e();
-                count = json.__nabfbd10daf8965c8860b3582("count").__n5b09f1760f9afd982528ff0e();
+                JsonNode json = JsonParser.Parse(c.ContentType2);
+                errno = json[App2.ResourceStrings.aobc()].GetInt();
+                total_count = json["total_count"].GetInt();
+                count = json["count"].GetInt();
 
-                ret = json.__nabfbd10daf8965c8860b3582("ret").__n5b09f1760f9afd982528ff0e();
+                ret = json["ret"].GetInt();
                 Console.WriteLine($"{errno}-{total_count}-{count}");
 
                 if (ret != 0)
                 {
                     if (ret == -3)
                     {
-                        this.adcf().__n2c40b6fe0743c77103277e46(Utilities2.CredentialValidator.adau("---捕捉到可能封号了信息{0},{1}---", new object[] { ret, this.accountName }));
+                        this.Logger.Warn(Utilities2.CredentialValidator.adau("---捕捉到可能封号了信息{0},{1}---", new object[] { ret, this.accountName }));
                         OnSessionExpired.Invoke(settings, session);
                     }
                     else if (ret == -6)
                     {
                         //无效公众号
-                        this.adcf().__n2c40b6fe0743c77103277e46(Utilities2.CredentialValidator.adau("---捕捉到{0}信息{1}", new object[] { ret, this.accountName }));
+                        this.Logger.Warn(Utilities2.CredentialValidator.adau("---捕捉到{0}信息{1}", new object[] { ret, this.accountName }));
                         OnFinished.Invoke(settings, Utilities2.CredentialValidator.adau("---捕捉到{0}信息{1}", new object[] { ret, this.accountName }));
                         OnAccountInvalid?.Invoke(settings, session);
                     }
@@ -270,22 +270,22 @@ Discard-Response: true";
                 if (Utilities2.CredentialValidator.adau(app_msg_ext_info))
                 {
                     Console.WriteLine("无搜文章数据,填充成功值");
-                    this.adcf().__n2c40b6fe0743c77103277e46(Utilities2.CredentialValidator.adau("---无搜文章数据---{0}---{1}---{2}---", new object[] { (int)c.StatusCode, c.StatusDescription2, c.ContentType2 }));
+                    this.Logger.Warn(Utilities2.CredentialValidator.adau("---无搜文章数据---{0}---{1}---{2}---", new object[] { (int)c.StatusCode, c.StatusDescription2, c.ContentType2 }));
                     OnFinished.Invoke(settings, Utilities2.CredentialValidator.adau("no article data,status code:{0}", new object[] { (int)c.StatusCode }));
                     return;
                 }
-                var rtjson = JsonParser.adiz(app_msg_ext_info);
+                var rtjson = JsonParser.Parse(app_msg_ext_info);
                 List<Article> yn = new List<Article>();
-                foreach (JsonNode item in rtjson.__nabfbd10daf8965c8860b3582("general_msg_list").__nc5cb5352b02412a2fb74f71c())
+                foreach (JsonNode item in rtjson["general_msg_list"].Children)
                 {
                     int id = 1;
-                    DateTime date1 = Utilities2.TimeUtil.FromUnixSeconds(item.__nabfbd10daf8965c8860b3582("comm_msg_info").__nabfbd10daf8965c8860b3582("datetime").__n5b09f1760f9afd982528ff0e());
-                    Article append = ParseArticle(item.__nabfbd10daf8965c8860b3582("app_msg_ext_info"));
+                    DateTime date1 = Utilities2.TimeUtil.FromUnixSeconds(item["comm_msg_info"]["datetime"].GetInt());
+                    Article append = ParseArticle(item["app_msg_ext_info"]);
                     append.publicTime = date1;
                     append.idx = id++;
                     Console.WriteLine(append.title);
                     yn.Add(append);
-                    foreach (JsonNode mul in item.__nabfbd10daf8965c8860b3582("app_msg_ext_info").__nabfbd10daf8965c8860b3582("multi_app_msg_item_list").__nc5cb5352b02412a2fb74f71c())
+                    foreach (JsonNode mul in item["app_msg_ext_info"]["multi_app_msg_item_list"].Children)
                     {
                         Article mulItem = ParseArticle(mul);
                         mulItem.publicTime = date1;
@@ -319,7 +319,7 @@ Discard-Response: true";
                                     content_crawled = art.content_crawled,
                                     read_crawled = art.read_crawled
                                 };
-                                System.Threading.Interlocked.Increment(ref this.adcg().adje);
+                                System.Threading.Interlocked.Increment(ref this.Statistics.NewArticleCount);
                             }
                             else
                             {
@@ -331,14 +331,14 @@ Discard-Response: true";
                             //爬取原始网页
                             if (!art.content_crawled && settings.ShowAudio && contentKeys.Add(art.Key))
                             {
-                                System.Threading.Interlocked.Increment(ref this.adcg().adjd);
-                                this.adcf(CreateContentRequest(art));
+                                System.Threading.Interlocked.Increment(ref this.Statistics.QueuedCount);
+                                this.Enqueue(CreateContentRequest(art));
                             }
                             //爬取阅读数
                             if (!art.read_crawled && settings.ShowLinks && readKeys.Add(art.Key))
                             {
-                                System.Threading.Interlocked.Increment(ref this.adcg().adjd);
-                                this.adcf(this.CreateReadRequest(art));
+                                System.Threading.Interlocked.Increment(ref this.Statistics.QueuedCount);
+                                this.Enqueue(this.CreateReadRequest(art));
                             }
                         }
                     }
@@ -360,7 +360,7 @@ Discard-Response: true";
                 //翻页
                 if (yn.Count == 0)
                 {
-                    this.adcf().__n2c40b6fe0743c77103277e46(Utilities2.CredentialValidator.adau("---无历史列表---{0}---{1}---{2}---", new object[] { (int)c.StatusCode, c.StatusDescription2, c.ContentType2 }));
+                    this.Logger.Warn(Utilities2.CredentialValidator.adau("---无历史列表---{0}---{1}---{2}---", new object[] { (int)c.StatusCode, c.StatusDescription2, c.ContentType2 }));
                     OnFinished.Invoke(settings, "no historyuri");
                     return;
                 }
@@ -368,21 +368,21 @@ Discard-Response: true";
                 if (errno != 1 || total_count < 1) return;
 
                 var 机器next = new HttpRequestSettings();
-                //替换from=X
-                机器next.Identifier = Regex.Replace(c.StatusDescription2, "(from=)(\\d+)", "$1" + total_count.ToString());
-                机器next.ObjectParameters = obj.StringParameters;
+                //替换offset=X
+                机器next.Identifier = Regex.Replace(c.StatusDescription2, "(offset=)(\\d+)", "${1}" + total_count.ToString());
+                机器next.StringParameters = obj.StringParameters;
                 机器next.BaseAddress = obj.BaseAddress;
-                this.adcc(机器next);
+                this.Remove(机器next);
                 //添加进程变量
-                this.adcg().adjl(App2.ResourceStrings.afld(), total_count);
+                this.Statistics.SetValue(App2.ResourceStrings.afld(), total_count);
                 //更新模板总数
-                System.Threading.Interlocked.Increment(ref this.adcg().adjd);
+                System.Threading.Interlocked.Increment(ref this.Statistics.QueuedCount);
             }
             else
             {
-                System.Threading.Interlocked.Increment(ref this.adcg().adjf);
+                System.Threading.Interlocked.Increment(ref this.Statistics.BadStatusCount);
                 OnFinished.Invoke(settings, Utilities2.CredentialValidator.adau("--捕捉到异常代码{0}--", new object[] { (int)c.StatusCode }));
-                this.adcf().__n2c40b6fe0743c77103277e46(Utilities2.CredentialValidator.adau("---未知的基础相应代码{0}----{1}---", new object[] { (int)c.StatusCode, c.StatusDescription2 }));
+                this.Logger.Warn(Utilities2.CredentialValidator.adau("---未知的基础相应代码{0}----{1}---", new object[] { (int)c.StatusCode, c.StatusDescription2 }));
             }
         }
 
@@ -390,13 +390,13 @@ Discard-Response: true";
         {
             Article append = new Article() { };
             append.biz = this.bizId;
-            append.title = Utilities2.Escaping.HtmlDecode((string)c.__nabfbd10daf8965c8860b3582("title"));
-            append.summary = Utilities2.Escaping.HtmlDecode(c.__nabfbd10daf8965c8860b3582("digest").__nabfbd10daf8965c8860b3582());
-            append.content_url = Utilities2.Escaping.HtmlDecode(c.__nabfbd10daf8965c8860b3582("content_url").__nabfbd10daf8965c8860b3582()).Replace("&amp;", "&");
-            append.source_url = Utilities2.Escaping.HtmlDecode(c.__nabfbd10daf8965c8860b3582("source_url").__nabfbd10daf8965c8860b3582()).Replace("&amp;", "&");
-            append.cover = Utilities2.Escaping.HtmlDecode(c.__nabfbd10daf8965c8860b3582("cover").__nabfbd10daf8965c8860b3582()).Replace("&amp;", "&");
-            append.author = c.__nabfbd10daf8965c8860b3582("author").__nabfbd10daf8965c8860b3582();
-            append.copyright_stat = c.__nabfbd10daf8965c8860b3582("copyright_stat").__nabfbd10daf8965c8860b3582();
+            append.title = Utilities2.Escaping.HtmlDecode((string)c["title"]);
+            append.summary = Utilities2.Escaping.HtmlDecode(c["digest"].Value);
+            append.content_url = Utilities2.Escaping.HtmlDecode(c["content_url"].Value).Replace("&amp;", "&");
+            append.source_url = Utilities2.Escaping.HtmlDecode(c["source_url"].Value).Replace("&amp;", "&");
+            append.cover = Utilities2.Escaping.HtmlDecode(c["cover"].Value).Replace("&amp;", "&");
+            append.author = c["author"].Value;
+            append.copyright_stat = c["copyright_stat"].Value;
             append.account = this.accountName;
             append.insertTime = Utilities2.TimeUtil.FromUnixSeconds(Utilities2.TimeUtil.UnixTimeNow());
 
@@ -470,48 +470,48 @@ Discard-Response: true";
             Article art = (Article)c.Items["Article"];
             if (c.StatusCode == HttpStatusCode.OK)
             {
-                var obj = c.Items["机器"] as HttpRequestSettings;
-                JsonNode json = JsonParser.adiz(c.ContentType2);
-                int ret = json.__nabfbd10daf8965c8860b3582("base_resp").__nabfbd10daf8965c8860b3582("ret").__n5b09f1760f9afd982528ff0e();
+                var obj = c.Items[App2.ResourceStrings.RequestSettingsKey()] as HttpRequestSettings;
+                JsonNode json = JsonParser.Parse(c.ContentType2);
+                int ret = json["base_resp"]["ret"].GetInt();
                 if (ret != 0)
                 {
                     if (ret == -6)
                     {
-                        this.adcf().__n2c40b6fe0743c77103277e46(Utilities2.CredentialValidator.adau("---该公众号无效阅读WX数据{0},{1},{2}---", new object[] { ret, this.accountName, c.ContentType2 }));
+                        this.Logger.Warn(Utilities2.CredentialValidator.adau("---该公众号无效阅读WX数据{0},{1},{2}---", new object[] { ret, this.accountName, c.ContentType2 }));
                         OnFinished.Invoke(settings, Utilities2.CredentialValidator.adau("---捕捉到{0}信息{1}", new object[] { ret, this.accountName }));
                     }
                     else
                     {
-                        this.adcf().__n2c40b6fe0743c77103277e46(Utilities2.CredentialValidator.adau("---捕捉到阅读WX数据异常{0},{1},{2}---", new object[] { ret, this.accountName, c.ContentType2 }));
+                        this.Logger.Warn(Utilities2.CredentialValidator.adau("---捕捉到阅读WX数据异常{0},{1},{2}---", new object[] { ret, this.accountName, c.ContentType2 }));
                         OnSessionExpired.Invoke(settings, session);
                     }
                     return;
                 }
-                if (json.__nabfbd10daf8965c8860b3582("appmsgstat").__n52971bcba71a75792dbd36ac() < 1)
+                if (json["appmsgstat"].Count < 1)
                 {
-                    this.adcc(obj);//重试
-                    this.adcf().__n2c40b6fe0743c77103277e46(Utilities2.CredentialValidator.adau("---阅读WX数据0---{0}---{1}---", new object[] { ret, this.accountName }));
+                    this.Remove(obj);//重试
+                    this.Logger.Warn(Utilities2.CredentialValidator.adau("---阅读WX数据0---{0}---{1}---", new object[] { ret, this.accountName }));
                     OnSessionExpired.Invoke(settings, session);
                     return;
                 }
-                art.collect_num = json.__nabfbd10daf8965c8860b3582("appmsgstat").__nabfbd10daf8965c8860b3582("collect_num").__n5b09f1760f9afd982528ff0e();
-                art.like_num = json.__nabfbd10daf8965c8860b3582("appmsgstat").__nabfbd10daf8965c8860b3582("like_num").__n5b09f1760f9afd982528ff0e();
-                art.read_num = json.__nabfbd10daf8965c8860b3582("appmsgstat").__nabfbd10daf8965c8860b3582("read_num").__n5b09f1760f9afd982528ff0e();
-                art.share_num = json.__nabfbd10daf8965c8860b3582("appmsgstat").__nabfbd10daf8965c8860b3582("share_num").__n5b09f1760f9afd982528ff0e();
-                art.old_like_num = json.__nabfbd10daf8965c8860b3582("appmsgstat").__nabfbd10daf8965c8860b3582("old_like_num").__n5b09f1760f9afd982528ff0e();
-                art.comment_num = json.__nabfbd10daf8965c8860b3582("comment_count").__n5b09f1760f9afd982528ff0e();
-                art.reward_num = json.__nabfbd10daf8965c8860b3582("reward_total_count").__n5b09f1760f9afd982528ff0e();
+                art.collect_num = json["appmsgstat"]["collect_num"].GetInt();
+                art.like_num = json["appmsgstat"]["like_num"].GetInt();
+                art.read_num = json["appmsgstat"]["read_num"].GetInt();
+                art.share_num = json["appmsgstat"]["share_num"].GetInt();
+                art.old_like_num = json["appmsgstat"]["old_like_num"].GetInt();
+                art.comment_num = json["comment_count"].GetInt();
+                art.reward_num = json["reward_total_count"].GetInt();
                 art.read_crawled = true;
                 lock (this.articleStore)
                 {
                     this.articleStore.Update(art, new string[] { "collect_num", "like_num", "read_num", "share_num", "old_like_num", "reward_num", "comment_num", "read_crawled" });
                 }
-                this.adcg().adjm(App2.ResourceStrings.aflb(), 1);
+                this.Statistics.AddValue(App2.ResourceStrings.aflb(), 1);
             }
             else
             {
-                System.Threading.Interlocked.Increment(ref this.adcg().adjf);
-                this.adcf().__n2c40b6fe0743c77103277e46(Utilities2.CredentialValidator.adau("---未知的阅读WX数据{0},{1}---", new object[] { (int)c.StatusCode, c.StatusDescription2 }));
+                System.Threading.Interlocked.Increment(ref this.Statistics.BadStatusCount);
+                this.Logger.Warn(Utilities2.CredentialValidator.adau("---未知的阅读WX数据{0},{1}---", new object[] { (int)c.StatusCode, c.StatusDescription2 }));
             }
         }
         //爬取文章内容的进程
@@ -522,10 +522,10 @@ Discard-Response: true";
             {
                 string biz = Utilities2.CredentialValidator.adau(c.ContentType2, "var biz = '", "' || '';");
                 string sn = Utilities2.CredentialValidator.adau(c.ContentType2, "var sn = '", "';var");
-                string content = Utilities2.CredentialValidator.adau(c.ContentType2, "s.innerHTML = '", 1).Trim();
+                string content = Utilities2.CredentialValidator.adau(c.ContentType2, "s.innerHTML = '(.*?)';", 1).Trim();
                 if (Utilities2.CredentialValidator.adau(content))
                 {
-                    content = Utilities2.CredentialValidator.adau(c.ContentType2, "id=\"js_content\">", 1).Trim();
+                    content = Utilities2.CredentialValidator.adau(c.ContentType2, "id=\"js_content\">([\\s\\S]*?)</div>", 1).Trim();
                     content = Regex.Replace(content, "<script.*?</script>", "");
                 }
                 if (c.ContentType2.Contains("url2:'") && c.ContentType2.Contains("backurl:'"))
@@ -573,18 +573,18 @@ Discard-Response: true";
                     {
                         this.articleStore.Update(art, new string[] { "content_crawled", "location", "comment_id" });
                     }
-                    this.adcg().adjm(App2.ResourceStrings.afkz(), 1);
+                    this.Statistics.AddValue(App2.ResourceStrings.afkz(), 1);
                 }
                 catch (Exception e)
                 {
-                    this.adcf().__n2c40b6fe0743c77103277e46(Utilities2.CredentialValidator.adau("---发生致命需要回访的异常{0},{1}---", new object[] { e.Message, art.content_url }));
-                    Interlocked.Increment(ref this.adcg().adjg);
+                    this.Logger.Warn(Utilities2.CredentialValidator.adau("---发生致命需要回访的异常{0},{1}---", new object[] { e.Message, art.content_url }));
+                    Interlocked.Increment(ref this.Statistics.StoreFailedCount);
                 }
             }
             else
             {
-                Interlocked.Increment(ref this.adcg().adjf);
-                this.adcf().__n2c40b6fe0743c77103277e46(Utilities2.CredentialValidator.adau("---获取文章失败{0},{1}---", new object[] { (int)c.StatusCode, c.StatusDescription2 }));
+                Interlocked.Increment(ref this.Statistics.BadStatusCount);
+                this.Logger.Warn(Utilities2.CredentialValidator.adau("---获取文章失败{0},{1}---", new object[] { (int)c.StatusCode, c.StatusDescription2 }));
             }
         }
     }
