@@ -4,7 +4,8 @@
 // (/mp/profile_ext?action=getmsg, paged by the offset and count it is sent), an article page
 // (/s?__biz=…&mid=…&idx=…) and the read counts (/mp/getappmsgext, the article named in the
 // form body). A list or read-count request whose key is not the account's session key gets
-// ret -3, which the job takes as an expired session.
+// ret -3, which the job takes as an expired session; a list of an account it does not keep gets
+// ret -6, an invalid account.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -208,6 +209,10 @@ namespace WeixinServer
         /// </summary>
         private string ListPage(NameValueCollection query)
         {
+            if (!accounts.Any(a => a.Biz == query["__biz"]))
+            {
+                return "{\"ret\":-6,\"errmsg\":\"no such account\"}";
+            }
             StoredAccount account = Session(query["__biz"], query["key"]);
             if (account == null)
             {
