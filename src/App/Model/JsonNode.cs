@@ -147,29 +147,7 @@ namespace App.Model
 
         internal static string Quote(string text)
         {
-            StringBuilder sb = new StringBuilder("\"");
-            foreach (char c in text)
-            {
-                switch (c)
-                {
-                    case '"': sb.Append("\\\""); break;
-                    case '\\': sb.Append("\\\\"); break;
-                    case '\n': sb.Append("\\n"); break;
-                    case '\r': sb.Append("\\r"); break;
-                    case '\t': sb.Append("\\t"); break;
-                    default:
-                        if (c < ' ')
-                        {
-                            sb.Append("\\u").Append(((int)c).ToString("x4"));
-                        }
-                        else
-                        {
-                            sb.Append(c);
-                        }
-                        break;
-                }
-            }
-            return sb.Append('"').ToString();
+            return Newtonsoft.Json.JsonConvert.ToString(text);
         }
     }
 

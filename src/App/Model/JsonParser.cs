@@ -1,168 +1,55 @@
-using System;
 using System.Globalization;
-using System.Text;
+using System.IO;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace App.Model
 {
     /// <summary>
-    /// Reads JSON text into JsonNode trees.
+    /// Reads JSON text (with Newtonsoft.Json) into JsonNode trees.
     /// </summary>
     public static class JsonParser
     {
         /// <summary>
         /// Reads the first JSON value of the text; what follows it is ignored. Text that holds no
-        /// value throws FormatException.
+        /// value throws JsonReaderException.
         /// </summary>
         public static JsonNode Parse(string text)
         {
-            if (text == null)
+            using (JsonTextReader reader = new JsonTextReader(new StringReader(text)))
             {
-                throw new FormatException("No JSON text.");
+                reader.DateParseHandling = DateParseHandling.None;
+                return ToNode(JToken.ReadFrom(reader));
             }
-            int position = 0;
-            return ReadValue(text, ref position);
         }
 
-        private static JsonNode ReadValue(string text, ref int position)
+        private static JsonNode ToNode(JToken token)
         {
-            SkipSpace(text, ref position);
-            if (position >= text.Length)
-            {
-                throw new FormatException("JSON text ends early.");
-            }
-            char c = text[position];
-            if (c == '{')
+            JObject map = token as JObject;
+            if (map != null)
             {
                 ArrayNode node = new ArrayNode();
-                position++;
-                SkipSpace(text, ref position);
-                if (Peek(text, position) == '}')
+                foreach (JProperty property in map.Properties())
                 {
-                    position++;
-                    return node;
+                    node.AddNamedChild(property.Name, ToNode(property.Value));
                 }
-                while (true)
-                {
-                    SkipSpace(text, ref position);
-                    if (Peek(text, position) != '"')
-                    {
-                        throw new FormatException("JSON name expected at " + position);
-                    }
-                    string key = ReadString(text, ref position);
-                    SkipSpace(text, ref position);
-                    Expect(text, ref position, ':');
-                    node.AddNamedChild(key, ReadValue(text, ref position));
-                    SkipSpace(text, ref position);
-                    if (Peek(text, position) == ',')
-                    {
-                        position++;
-                        continue;
-                    }
-                    Expect(text, ref position, '}');
-                    return node;
-                }
+                return node;
             }
-            if (c == '[')
+            JArray list = token as JArray;
+            if (list != null)
             {
                 ObjectNode node = new ObjectNode();
-                position++;
-                SkipSpace(text, ref position);
-                if (Peek(text, position) == ']')
+                foreach (JToken item in list)
                 {
-                    position++;
-                    return node;
+                    node.AddChild(ToNode(item));
                 }
-                while (true)
-                {
-                    node.AddChild(ReadValue(text, ref position));
-                    SkipSpace(text, ref position);
-                    if (Peek(text, position) == ',')
-                    {
-                        position++;
-                        continue;
-                    }
-                    Expect(text, ref position, ']');
-                    return node;
-                }
+                return node;
             }
-            if (c == '"')
+            if (token.Type == JTokenType.String)
             {
-                return new ValueNode(ReadString(text, ref position));
+                return new ValueNode((string)token);
             }
-            int start = position;
-            while (position < text.Length && (char.IsLetterOrDigit(text[position]) || text[position] == '-' || text[position] == '+' || text[position] == '.'))
-            {
-                position++;
-            }
-            if (position == start)
-            {
-                throw new FormatException("JSON value expected at " + position);
-            }
-            return ValueNode.Literal(text.Substring(start, position - start));
-        }
-
-        private static string ReadString(string text, ref int position)
-        {
-            StringBuilder sb = new StringBuilder();
-            position++;
-            while (position < text.Length)
-            {
-                char c = text[position++];
-                if (c == '"')
-                {
-                    return sb.ToString();
-                }
-                if (c != '\\')
-                {
-                    sb.Append(c);
-                    continue;
-                }
-                if (position >= text.Length)
-                {
-                    break;
-                }
-                char escaped = text[position++];
-                switch (escaped)
-                {
-                    case 'b': sb.Append('\b'); break;
-                    case 'f': sb.Append('\f'); break;
-                    case 'n': sb.Append('\n'); break;
-                    case 'r': sb.Append('\r'); break;
-                    case 't': sb.Append('\t'); break;
-                    case 'u':
-                        if (position + 4 > text.Length)
-                        {
-                            throw new FormatException("Bad JSON escape at " + position);
-                        }
-                        sb.Append((char)int.Parse(text.Substring(position, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture));
-                        position += 4;
-                        break;
-                    default: sb.Append(escaped); break;
-                }
-            }
-            throw new FormatException("JSON string not closed.");
-        }
-
-        private static void SkipSpace(string text, ref int position)
-        {
-            while (position < text.Length && char.IsWhiteSpace(text[position]))
-            {
-                position++;
-            }
-        }
-
-        private static char Peek(string text, int position)
-        {
-            return position < text.Length ? text[position] : '\0';
-        }
-
-        private static void Expect(string text, ref int position, char expected)
-        {
-            if (Peek(text, position) != expected)
-            {
-                throw new FormatException("'" + expected + "' expected in JSON at " + position);
-            }
-            position++;
+            return ValueNode.Literal(token.ToString(Formatting.None));
         }
     }
 }
