@@ -82,6 +82,7 @@ namespace Articles.Tests
         [Fact]
         public void ListJobStoresBothPagesOnceAndReadCountJobFillsTheirCounts()
         {
+            string root = Database.RootDirectory;
             weixin::WeixinServer.WeixinServer server = StartStandIn();
             try
             {
@@ -108,12 +109,14 @@ namespace Articles.Tests
             {
                 server.Stop();
                 Settings.Default.WeixinServerUrl = string.Empty;
+                Database.RootDirectory = root;
             }
         }
 
         [Fact]
         public void UnknownSessionCallsOnSessionExpired()
         {
+            string root = Database.RootDirectory;
             weixin::WeixinServer.WeixinServer server = StartStandIn();
             try
             {
@@ -124,6 +127,7 @@ namespace Articles.Tests
             {
                 server.Stop();
                 Settings.Default.WeixinServerUrl = string.Empty;
+                Database.RootDirectory = root;
             }
         }
     }
