@@ -14,17 +14,15 @@ public class CheckIndicatorHost : TransparentUserControl
 {
 	public SectionHeader indicator = new SectionHeader();
 
-	public bool Checked
+	public bool Checked()
 	{
-		get
-		{
-			bool result = ((GradientButton)indicator).Checked;
-			return result;
-		}
-		set
-		{
-			((GradientButton)indicator).Checked = value;
-		}
+		bool result = ((GradientButton)indicator).Checked;
+		return result;
+	}
+
+	public void Checked(bool value)
+	{
+		((GradientButton)indicator).Checked = value;
 	}
 
 	public CheckIndicatorHost()

@@ -31,8 +31,8 @@ namespace App.Layouts
             textbox.BorderStyle = System.Windows.Forms.BorderStyle.None;
             textbox.BackColor = Color.White;
             textbox.TextChanged += textbox_TextChanged;
-            textbox.GotFocus += (s, e) => HideCue();
-            textbox.LostFocus += (s, e) => ShowCueIfEmpty();
+            textbox.GotFocus += (s, e) => { HideCue(); Invalidate(); };
+            textbox.LostFocus += (s, e) => { ShowCueIfEmpty(); Invalidate(); };
             textbox.KeyUp += (s, e) => OnKeyUp(e);
             Controls.Add(textbox);
             Size = new Size(150, 29);
