@@ -7,6 +7,7 @@ using App.Layouts;
 using Concurrency;
 using Theme;
 using Utilities;
+using ResizeZone = Theme.ResizeEdge;
 
 namespace App
 {

@@ -71,7 +71,7 @@ namespace Theme
     }
 
     /// <summary>
-    /// Edge or corner of a ResizableBorderForm under the pointer.
+    /// Edge or corner of a ResizableBorderForm or CalloutForm (as ResizeZone) under the pointer.
     /// </summary>
     public enum ResizeEdge
     {
