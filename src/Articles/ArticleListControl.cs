@@ -569,7 +569,7 @@ namespace Articles
         private void OnDeleteCompleted()
         {
             deleteMenuItem.Enabled = true;
-            mainForm.historyView?.ebo();
+            mainForm.historyView?.ReloadAccountsAsync();
         }
     }
 }

@@ -948,7 +948,7 @@ internal class ArticleListControl2 : UserControl
 	private string BuildFileName(ArticleContent content)
 	{
 		string title = content.title.Replace(ResourceStrings.afqc(), ResourceStrings.afav()).Split('\n')[0];
-		return FileNaming.__nabfbd10daf8965c8860b3582(Brisato.Settings.Default.FilenameFormate, content.account, title, content.publicTime);
+		return FileNaming.Format(Brisato.Settings.Default.FilenameFormate, title, content.account, content.publicTime);
 	}
 
 	private void OnExportTextClick(object sender, EventArgs e)
@@ -1064,7 +1064,7 @@ internal class ArticleListControl2 : UserControl
 			settings.ShowAudio(false);
 			settings.ShowVideos(true);
 			settings.Filter(CodeKind.Default);
-			mainForm.ChatView().dwt(settings);
+			mainForm.ChatView.dwt(settings);
 		}
 	}
 
@@ -1078,7 +1078,7 @@ internal class ArticleListControl2 : UserControl
 			settings.ShowAudio(true);
 			settings.ShowVideos(false);
 			settings.Filter(CodeKind.Default);
-			mainForm.ChatView().dwt(settings);
+			mainForm.ChatView.dwt(settings);
 		}
 	}
 
@@ -1092,7 +1092,7 @@ internal class ArticleListControl2 : UserControl
 			settings.ShowAudio(false);
 			settings.ShowVideos(false);
 			settings.Filter(CodeKind.Default);
-			mainForm.ChatView().dwt(settings);
+			mainForm.ChatView.dwt(settings);
 		}
 	}
 
@@ -1726,12 +1726,12 @@ internal class ArticleListControl2 : UserControl
 	private void OnAccountsDeleted()
 	{
 		deleteAccountMenuItem.Enabled = true;
-		mainForm.settingsView?.doh();
+		mainForm.settingsView?.ReloadRows();
 	}
 
 	private void OnArticlesDeleted()
 	{
 		deleteArticlesMenuItem.Enabled = true;
-		mainForm.settingsView?.doh();
+		mainForm.settingsView?.ReloadRows();
 	}
 }
