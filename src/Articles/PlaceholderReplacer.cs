@@ -28,9 +28,9 @@ namespace Articles
             string query = Utilities2.CredentialValidator.adaw(source, '?');
             if (!Utilities2.CredentialValidator.adau(query))
             {
-                foreach (KeyValuePair<string, string> pair in App.Model.ConfigReader.adbn(query))
+                foreach (KeyValuePair<string, string> pair in App.Model.ConfigReader.ParseQueryString(query))
                 {
-                    DefaultValues[pair.Key] = App.Model.ConfigReader.adbh(pair.Value, encoding);
+                    DefaultValues[pair.Key] = App.Model.ConfigReader.UrlDecodeWith(pair.Value, encoding);
                 }
             }
         }

@@ -1,3 +1,4 @@
+extern alias weixin;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -26,7 +27,7 @@ namespace Articles.Tests
         /// Starts the WeChat stand-in on a free loopback port with its own data file and points
         /// the crawl at it.
         /// </summary>
-        private static WeixinServer.WeixinServer StartStandIn()
+        private static weixin::WeixinServer.WeixinServer StartStandIn()
         {
             string root = Path.Combine(Path.GetTempPath(), "articles-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(root);
@@ -36,7 +37,7 @@ namespace Articles.Tests
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            var server = new WeixinServer.WeixinServer(File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "accounts.txt")));
+            var server = new weixin::WeixinServer.WeixinServer(File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "accounts.txt")));
             server.Start(port);
             Settings.Default.WeixinServerUrl = "http://127.0.0.1:" + port;
             return server;
@@ -79,7 +80,7 @@ namespace Articles.Tests
         [Fact]
         public void ListJobStoresBothPagesOnceAndReadCountJobFillsTheirCounts()
         {
-            WeixinServer.WeixinServer server = StartStandIn();
+            weixin::WeixinServer.WeixinServer server = StartStandIn();
             try
             {
                 DataStore store = new DataStore(Database.MainConnectionString(), SQLiteFactory.Instance);
@@ -111,7 +112,7 @@ namespace Articles.Tests
         [Fact]
         public void UnknownSessionCallsOnSessionExpired()
         {
-            WeixinServer.WeixinServer server = StartStandIn();
+            weixin::WeixinServer.WeixinServer server = StartStandIn();
             try
             {
                 Assert.Equal(new[] { "expired" }, Run(new ArticleCrawlJob(Kind(true, false), Session("not-a-session"))));
