@@ -1,4 +1,6 @@
+// The stand-in carries its own copy of the hidden strings, so it is referenced under an alias.
 extern alias weixin;
+
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -80,6 +82,7 @@ namespace Articles.Tests
         [Fact]
         public void ListJobStoresBothPagesOnceAndReadCountJobFillsTheirCounts()
         {
+            string root = Database.RootDirectory;
             weixin::WeixinServer.WeixinServer server = StartStandIn();
             try
             {
@@ -106,12 +109,14 @@ namespace Articles.Tests
             {
                 server.Stop();
                 Settings.Default.WeixinServerUrl = string.Empty;
+                Database.RootDirectory = root;
             }
         }
 
         [Fact]
         public void UnknownSessionCallsOnSessionExpired()
         {
+            string root = Database.RootDirectory;
             weixin::WeixinServer.WeixinServer server = StartStandIn();
             try
             {
@@ -122,6 +127,7 @@ namespace Articles.Tests
             {
                 server.Stop();
                 Settings.Default.WeixinServerUrl = string.Empty;
+                Database.RootDirectory = root;
             }
         }
     }
