@@ -53,7 +53,7 @@ namespace Articles
                     System.Collections.Generic.List<WindowEnumerator.WindowInfo> windows = WindowEnumerator.FindWindows(0, Database.createSchemaSql, App2.ResourceStrings.afav());
                     if (windows.Count > 0)
                     {
-                        IntPtr handle = windows[0].Handle;   //获取句柄
+                        IntPtr handle = (IntPtr)windows[0].Handle;   //获取句柄
                         if (handle.ToInt64() != 0)
                         {
                             // 0x0112 with 0xF120 is a system-command message asking the window to

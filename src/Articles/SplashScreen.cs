@@ -5,6 +5,7 @@ using System.Windows.Forms;
 namespace Articles
 {
 	using App2;
+	using Theme;
 	public class SplashScreen : Form
 	{
 		private System.ComponentModel.IContainer components;

@@ -129,18 +129,18 @@ namespace Exporting
                     // The check runs after every insert and returns before any job is queued, so
                     // one name over the limit rejects the whole batch. For example, with a limit
                     // of 10 and 8 stored names, the third new name makes 11 and nothing is added.
-                    if (puiIdExisting.Count > Articles.LicenseManager.Instance().tracker.AccountLimit())
+                    if (puiIdExisting.Count > Articles.LicenseManager.Instance.tracker.AccountLimit())
                     {
-                        statusLabel.Text = App2.ResourceStrings.LimitMessagePrefix() + Articles.LicenseManager.Instance().StatusMessage() + App2.ResourceStrings.LimitMessageMiddle() + string.Format(App2.ResourceStrings.AccountLimitFormat(), Articles.LicenseManager.Instance().tracker.AccountLimit()) + App2.ResourceStrings.LimitMessageContact() + Articles.LicenseManager.Instance().Message() + App2.ResourceStrings.AccountLimitSuffix();
+                        statusLabel.Text = App2.ResourceStrings.LimitMessagePrefix() + Articles.LicenseManager.Instance.StatusMessage + App2.ResourceStrings.LimitMessageMiddle() + string.Format(App2.ResourceStrings.AccountLimitFormat(), Articles.LicenseManager.Instance.tracker.AccountLimit()) + App2.ResourceStrings.LimitMessageContact() + Articles.LicenseManager.Instance.Message() + App2.ResourceStrings.AccountLimitSuffix();
                         return;
                     }
 
                     // The ceiling for total additions is twice the account limit, so a limit of 10
                     // allows 20.
-                    int puiMaxChatLimit = Articles.LicenseManager.Instance().tracker.AccountLimit() * 2;
-                    if (Settings.Default.MaximumAccountAdded > puiMaxChatLimit)
+                    int puiMaxChatLimit = Articles.LicenseManager.Instance.tracker.AccountLimit() * 2;
+                    if (Brisato.Settings.Default.MaximumAccountAdded > puiMaxChatLimit)
                     {
-                        statusLabel.Text = App2.ResourceStrings.LimitMessagePrefix() + Articles.LicenseManager.Instance().StatusMessage() + App2.ResourceStrings.LimitMessageMiddle() + string.Format(App2.ResourceStrings.TotalLimitFormat(), puiMaxChatLimit) + App2.ResourceStrings.LimitMessageContact() + Articles.LicenseManager.Instance().Message() + App2.ResourceStrings.TotalLimitSuffix();
+                        statusLabel.Text = App2.ResourceStrings.LimitMessagePrefix() + Articles.LicenseManager.Instance.StatusMessage + App2.ResourceStrings.LimitMessageMiddle() + string.Format(App2.ResourceStrings.TotalLimitFormat(), puiMaxChatLimit) + App2.ResourceStrings.LimitMessageContact() + Articles.LicenseManager.Instance.Message() + App2.ResourceStrings.TotalLimitSuffix();
                         return;
                     }
                     parsedAccounts.Add(item.Trim());
@@ -165,7 +165,7 @@ namespace Exporting
                     jobs.Add(CreateSettings(item, AccountKind.Other));
                 }
             }
-            mainForm.ChatView().AddJobs(jobs);
+            mainForm.ChatView.AddJobs(jobs);
             mainForm.ShowDefaultTab();
         }
 

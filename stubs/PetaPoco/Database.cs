@@ -152,11 +152,14 @@ namespace PetaPoco
         }
 
         /// <summary>
-        /// Called with every failure; returning true rethrows it.
+        /// Called with every failure; returning true rethrows it. Here the failure is written to
+        /// the error output and not rethrown, so the caller goes on with an empty result (no rows,
+        /// null, 0), as DataStore's handled-failure paths do.
         /// </summary>
         public virtual bool OnException(Exception x)
         {
-            return true;
+            Console.Error.WriteLine("SQL failed: " + x.Message);
+            return false;
         }
 
         public int Execute(string sql, params object[] args)
@@ -182,7 +185,7 @@ namespace PetaPoco
                     }
                 }
                 return result;
-            });
+            }) ?? new List<T>();
         }
 
         /// <summary>

@@ -44,6 +44,11 @@ namespace App.Networking
         public static RuntimeLog Logger { get { return Log; } }
 
         /// <summary>
+        /// The task page, whose crawl jobs the import page's Cancel stops.
+        /// </summary>
+        internal static ChatControl Current;
+
+        /// <summary>
         /// Raised once a request's headers have been read.
         /// </summary>
         public static event SessionEventHandler RequestHeadersAvailable;
