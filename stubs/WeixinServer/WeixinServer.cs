@@ -1,7 +1,8 @@
 // Stand-in for the WeChat servers (mp.weixin.qq.com) the crawl job talks to. It keeps its own
 // accounts and articles, read at its start from a small data file (accounts.txt), and answers
-// on loopback the three requests Relay.ArticleCrawlJob sends: the history list
-// (/mp/profile_ext?action=getmsg, paged by the offset and count it is sent), an article page
+// on loopback the history page the WeChat client opens (/mp/profile_ext?action=home, read by the
+// task page for the account's name) and the three requests Relay.ArticleCrawlJob sends: the
+// history list (/mp/profile_ext?action=getmsg, paged by the offset and count it is sent), an article page
 // (/s?__biz=…&mid=…&idx=…) and the read counts (/mp/getappmsgext, the article named in the
 // form body). A list or read-count request whose key is not the account's session key gets
 // ret -3, which the job takes as an expired session; a list of an account it does not keep gets
@@ -154,6 +155,11 @@ namespace WeixinServer
                 {
                     Send(context, 200, ListPage(query));
                 }
+                else if (path == "/mp/profile_ext" && query["action"] == "home")
+                {
+                    StoredAccount account = Session(query["__biz"], query["key"]);
+                    Send(context, account == null ? 403 : 200, account == null ? "<html><body>Session expired</body></html>" : HistoryPage(account));
+                }
                 else if (path == "/mp/getappmsgext")
                 {
                     string body;
@@ -247,6 +253,17 @@ namespace WeixinServer
             return "\"title\":" + Quote(a.Title) + ",\"digest\":" + Quote(a.Digest) + ",\"content_url\":" + Quote(url)
                 + ",\"source_url\":\"\",\"cover\":" + Quote("http://mmbiz.qpic.cn/cover/" + a.Mid + "/" + a.Idx + ".jpg")
                 + ",\"author\":\"\",\"copyright_stat\":11";
+        }
+
+        /// <summary>
+        /// The account's history page, as the WeChat client opens it: the account's name, its head
+        /// image and the appmsg_token of the session sit in its script.
+        /// </summary>
+        private static string HistoryPage(StoredAccount account)
+        {
+            return "<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + account.Name + "</title></head><body>"
+                + "<script>var nickname = \"" + account.Name + "\" || \"\";var headimg = \"\" || \"\";"
+                + "window.appmsg_token = \"" + account.Key.GetHashCode().ToString("x8") + "\";</script></body></html>";
         }
 
         private static string ArticlePage(StoredArticle a)
