@@ -18,11 +18,7 @@ namespace App.Layouts
 
 		private readonly float tabStop;
 
-		private readonly bool autoSize;
-
 		private readonly bool useGdiPlus;
-
-		private readonly HtmlLabel owner;
 
 		private Size measuredSize = Size.Empty;
 
@@ -36,9 +32,7 @@ namespace App.Layouts
 		{
 			this.layoutWidth = layoutWidth;
 			this.tabStop = tabStop;
-			this.autoSize = autoSize;
 			this.useGdiPlus = useGdiPlus;
-			this.owner = owner;
 		}
 
 		public int Count
@@ -309,11 +303,6 @@ namespace App.Layouts
 			measuredConstraint = value;
 		}
 
-		internal bool IsAutoSize()
-		{
-			return autoSize;
-		}
-
 		internal bool IsLastLine(HtmlLine line)
 		{
 			return lines.Count > 0 && lines[lines.Count - 1] == line;
@@ -494,7 +483,8 @@ namespace App.Layouts
 
 		/// <summary>
 		/// Puts every run on the common baseline. A superscript is raised and a subscript lowered
-		/// by its ratio (ShadowX, ShadowY) of its own ascent.
+		/// by its ratio (ShadowX, ShadowY) of its own ascent. An image without a baseline (not
+		/// aligned Middle or Bottom) hangs from the line top.
 		/// </summary>
 		private void Arrange()
 		{
@@ -506,7 +496,8 @@ namespace App.Layouts
 			height = 0f;
 			foreach (StyledLabel node in nodes)
 			{
-				node.SetPadding(baseline - Ascent(node));
+				bool hanging = node.GetImagePaint() != null && node.GetFontMetrics().BaselineOffset == 0f;
+				node.SetPadding(hanging ? 0f : baseline - Ascent(node));
 				height = Math.Max(height, node.GetPadding() + node.GetFontMetrics().TextHeight);
 			}
 		}
