@@ -1,9 +1,13 @@
 using System;
+using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using App2;
 using Articles;
+using Brisato.Entities;
+using Login;
 using Xunit;
 
 namespace Articles.Tests
@@ -54,6 +58,70 @@ namespace Articles.Tests
                 Assert.Equal(ResourceStrings.PreviewSender() + " - " + ResourceStrings.PreviewTitle() + ".html", Field<Label>(page, "lblFilenameFormatePreview").Text);
                 Assert.Equal("{account} - {title}", Brisato.Settings.Default.FilenameFormate);
                 Assert.False(save.Enabled);
+            }
+        }
+
+        [Fact]
+        public void ExportFileNameFollowsTheFormatWithTheTitlesFirstLineCleaned()
+        {
+            using (MainForm mainForm = new MainForm())
+            {
+                ArticleListControl2 view = new ArticleListControl2(mainForm);
+                Brisato.Settings.Default.FilenameFormate = "{account} - {title}";
+                ArticleContent content = new ArticleContent { account = "acc", title = "a/b\nsecond line", publicTime = DateTime.Now };
+
+                string name = (string)typeof(ArticleListControl2).GetMethod("BuildFileName", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { content });
+
+                Assert.Equal("acc - a" + TextUtilities.SanitizeFileName("/") + "b", name);
+                Assert.DoesNotContain("/", name);
+            }
+        }
+    
+        [Fact]
+        public void CrawlMenuOfAnAccountQueuesItsListJobOnTheTaskPage()
+        {
+            using (MainForm mainForm = new MainForm())
+            {
+                mainForm.historyView.AddAccountRowAsync(new Gzh { id = 1, biz = "b1", account = "acc", logo = "" });
+
+                Field<ToolStripMenuItem>(mainForm.historyView, "crawlMenuItem").PerformClick();
+
+                CrawlSettings queued = mainForm.ChatView.Tasks.Single().Settings;
+                Assert.Equal(new object[] { "acc", true, false, false, CodeKind.Default }, new object[] { queued.OutputPath, queued.ShowVideos, queued.ShowAudio, queued.ShowLinks, queued.Filter });
+            }
+        }
+
+        [Fact]
+        public void DeletingAnAccountRemovesItsRowFromTheMainFileAndTheGrid()
+        {
+            DataStore main = new DataStore(Database.MainConnectionString(), SQLiteFactory.Instance);
+            Gzh gzh = new Gzh { biz = "b1", account = "acc", logo = "", lastUpdate = DateTime.Now };
+            main.Insert(gzh);
+            using (MainForm mainForm = new MainForm())
+            {
+                ArticleListControl2 view = mainForm.historyView;
+                view.AddAccountRowAsync(gzh);
+                DataGridView accounts = Field<DataGridView>(view, "accountGrid");
+                accounts.Rows[0].Selected = true;
+                Timer accept = new Timer { Interval = 100 };
+                accept.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        box.DialogResult = DialogResult.OK;
+                    }
+                };
+                accept.Start();
+                Field<ToolStripMenuItem>(view, "deleteAccountMenuItem").PerformClick();
+                accept.Stop();
+                for (int i = 0; i < 100 && !Field<ToolStripMenuItem>(view, "deleteAccountMenuItem").Enabled; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+
+                Assert.Equal(0, main.ExecuteScalar<int>("SELECT COUNT(*) FROM Gzh"));
+                Assert.Equal(0, accounts.Rows.Count);
             }
         }
     }
