@@ -26,6 +26,8 @@ namespace Articles
                     box.SelectedText = token;
                 });
             }
+            // Mono gives a text box its own edit menu, which would show instead of this one.
+            box.ContextMenu = null;
             box.ContextMenuStrip = menu;
         }
     }
