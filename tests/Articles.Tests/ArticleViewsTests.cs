@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
@@ -38,6 +39,34 @@ namespace Articles.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
+        /// <summary>
+        /// Runs action and pumps messages until done, answering OK to every modal dialog shown
+        /// meanwhile; returns their captions.
+        /// </summary>
+        private static List<string> AcceptDialogsWhile(Action action, Func<bool> done)
+        {
+            List<string> shown = new List<string>();
+            using (Timer accept = new Timer { Interval = 100 })
+            {
+                accept.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        shown.Add(box.Text);
+                        box.DialogResult = DialogResult.OK;
+                    }
+                };
+                accept.Start();
+                action();
+                for (int i = 0; i < 250 && !done(); i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+            }
+            return shown;
+        }
+
         [Fact]
         public void FileNameFormatPagePreviewsTwoTokensAndSaveStoresTheFormat()
         {
@@ -66,7 +95,7 @@ namespace Articles.Tests
         {
             using (MainForm mainForm = new MainForm())
             {
-                ArticleListControl2 view = new ArticleListControl2(mainForm);
+                ArticleListControl2 view = mainForm.historyView;
                 Brisato.Settings.Default.FilenameFormate = "{account} - {title}";
                 ArticleContent content = new ArticleContent { account = "acc", title = "a/b\nsecond line", publicTime = DateTime.Now };
 
@@ -76,7 +105,7 @@ namespace Articles.Tests
                 Assert.DoesNotContain("/", name);
             }
         }
-    
+
         [Fact]
         public void CrawlMenuOfAnAccountQueuesItsListJobOnTheTaskPage()
         {
@@ -103,25 +132,29 @@ namespace Articles.Tests
                 view.AddAccountRowAsync(gzh);
                 DataGridView accounts = Field<DataGridView>(view, "accountGrid");
                 accounts.Rows[0].Selected = true;
-                Timer accept = new Timer { Interval = 100 };
-                accept.Tick += delegate
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        box.DialogResult = DialogResult.OK;
-                    }
-                };
-                accept.Start();
-                Field<ToolStripMenuItem>(view, "deleteAccountMenuItem").PerformClick();
-                accept.Stop();
-                for (int i = 0; i < 100 && !Field<ToolStripMenuItem>(view, "deleteAccountMenuItem").Enabled; i++)
-                {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(20);
-                }
+                ToolStripMenuItem delete = Field<ToolStripMenuItem>(view, "deleteAccountMenuItem");
 
+                List<string> shown = AcceptDialogsWhile(delegate { delete.PerformClick(); }, () => delete.Enabled);
+
+                Assert.Equal(new[] { ResourceStrings.afin() }, shown);
                 Assert.Equal(0, main.ExecuteScalar<int>("SELECT COUNT(*) FROM Gzh"));
                 Assert.Equal(0, accounts.Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void CsvExportOfAnAccountWithoutArticlesGivesItsMessageAndWritesNoFile()
+        {
+            using (MainForm mainForm = new MainForm())
+            {
+                ArticleListControl2 view = mainForm.historyView;
+                view.AddAccountRowAsync(new Gzh { id = 1, biz = "b1", account = "acc", logo = "" });
+                Control export = Field<Control>(view, "exportButton");
+
+                List<string> shown = AcceptDialogsWhile(delegate { Field<ToolStripMenuItem>(view, "exportCsvMenuItem").PerformClick(); }, () => export.Enabled);
+
+                Assert.Equal(new[] { ResourceStrings.afez() }, shown);
+                Assert.Empty(Directory.GetFiles(Database.AuxDatabasePath, "*", SearchOption.AllDirectories));
             }
         }
     }
