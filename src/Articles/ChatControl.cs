@@ -143,6 +143,14 @@ namespace Articles
         }
 
         /// <summary>
+        /// The same as Cancel, under the name ExportOptionsPanel calls.
+        /// </summary>
+        public void Stop()
+        {
+            Cancel();
+        }
+
+        /// <summary>
         /// A history-page request of the WeChat client (…/mp/profile_ext?…__biz=…&amp;uin=…&amp;key=…&amp;pass_ticket=…
         /// with the wap_sid2 cookie) becomes the account's session; any other request is left alone.
         /// </summary>

@@ -49,6 +49,14 @@ namespace App.Networking
         internal static ChatControl Current;
 
         /// <summary>
+        /// The same task page, as ExportOptionsPanel's Stop button reaches it.
+        /// </summary>
+        internal static ChatControl Exporter
+        {
+            get { return Current; }
+        }
+
+        /// <summary>
         /// Raised once a request's headers have been read.
         /// </summary>
         public static event SessionEventHandler RequestHeadersAvailable;

@@ -30,6 +30,13 @@ namespace App.Printing
 		{
 			return name;
 		}
+		/// <summary>
+		/// The same address, as ExportOptionsPanel reads it.
+		/// </summary>
+		public string Address()
+		{
+			return name;
+		}
 		internal PageInfo()
 		{
 		}
