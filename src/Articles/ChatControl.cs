@@ -78,8 +78,24 @@ namespace Articles
             }
         }
 
+        /// <summary>
+        /// Queues the import page's jobs. Their accounts join the recent items the import page
+        /// offers, and count towards the total the trial lets one add.
+        /// </summary>
         public void AddJobs(List<CrawlSettings> jobs)
         {
+            List<string> accounts = jobs.Select(j => j.OutputPath).Distinct().ToList();
+            foreach (string account in accounts)
+            {
+                if (!ItemPickerDialog.RecentItems.Contains(account))
+                {
+                    ItemPickerDialog.RecentItems.Add(account);
+                }
+            }
+            if (accounts.Count > 0)
+            {
+                Brisato.Settings.Default.MaximumAccountAdded += accounts.Count;
+            }
             foreach (CrawlSettings settings in jobs)
             {
                 dwt(settings);
