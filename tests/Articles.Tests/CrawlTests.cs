@@ -114,6 +114,32 @@ namespace Articles.Tests
         }
 
         [Fact]
+        public void ListJobThatAlsoAsksForBodiesStoresEachBodyInTheSecondFile()
+        {
+            string root = Database.RootDirectory;
+            weixin::WeixinServer.WeixinServer server = StartStandIn();
+            try
+            {
+                CrawlSettings settings = Kind(true, false);
+                settings.ShowAudio(true);
+                Run(new ArticleCrawlJob(settings, Session("k3y-5a11-01")));
+
+                DataStore contents = new DataStore(Database.LogConnectionString(), SQLiteFactory.Instance);
+                Assert.Equal(8, contents.ExecuteScalar<long>("SELECT COUNT(*) FROM ArticleContent"));
+                ArticleContent bread = contents.Fetch<ArticleContent>("SELECT * FROM ArticleContent WHERE title=@0", "Bread at home").Single();
+                Assert.Equal("<p>Flour, water, salt, yeast.</p>", bread.content);
+                DataStore store = new DataStore(Database.MainConnectionString(), SQLiteFactory.Instance);
+                Assert.All(store.Fetch<Article>("SELECT * FROM Article"), a => Assert.True(a.content_crawled));
+            }
+            finally
+            {
+                server.Stop();
+                Settings.Default.WeixinServerUrl = string.Empty;
+                Database.RootDirectory = root;
+            }
+        }
+
+        [Fact]
         public void UnknownSessionCallsOnSessionExpired()
         {
             string root = Database.RootDirectory;
