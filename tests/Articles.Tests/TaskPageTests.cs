@@ -69,7 +69,7 @@ namespace Articles.Tests
         }
 
         [Fact]
-        public void MainFormOpensOnTheTaskPageAndTheImportPageKeepsToTheTrialLimit()
+        public void MainFormOpensOnTheTaskPageKeepsToTheTrialLimitAndOnExitSavesAndStopsTheProxy()
         {
             string before = Database.RootDirectory;
             string root = NewRoot();
@@ -87,6 +87,11 @@ namespace Articles.Tests
                 Import(form, "one\ntwo");
                 Assert.Equal(new[] { "one", "two" }, form.ChatView.Tasks.Select(t => t.Settings.OutputPath));
                 Assert.All(form.ChatView.Tasks, t => Assert.Equal(ChatControl.StateWaiting, t.State));
+
+                Assert.NotNull(AppRuntime.Engine);
+                form.Close();
+                Assert.Null(AppRuntime.Engine);
+                Assert.Single(Directory.GetFiles(Database.AppDirectory(), "Settings*"));
             }
             finally
             {
