@@ -55,11 +55,6 @@ namespace Articles
             AppRuntime.Current = this;
         }
 
-        internal IList<CrawlTask> Tasks
-        {
-            get { return tasks; }
-        }
-
         /// <summary>
         /// Called once by MainForm's timer after the window has loaded: starts the capture proxy
         /// and watches the requests that pass through it.

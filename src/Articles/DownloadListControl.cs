@@ -8,11 +8,8 @@ namespace Articles
     /// </summary>
     internal class DownloadListControl : UserControl
     {
-        private readonly MainForm mainForm;
-
         public DownloadListControl(MainForm owner)
         {
-            mainForm = owner;
         }
 
         public void ResumeIfActive(bool active)

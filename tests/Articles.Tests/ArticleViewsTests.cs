@@ -115,7 +115,7 @@ namespace Articles.Tests
 
                 Field<ToolStripMenuItem>(mainForm.historyView, "crawlMenuItem").PerformClick();
 
-                CrawlSettings queued = mainForm.ChatView.Tasks.Single().Settings;
+                CrawlSettings queued = TaskPageTests.Tasks(mainForm).Single().Settings;
                 Assert.Equal(new object[] { "acc", true, false, false, CodeKind.Default }, new object[] { queued.OutputPath, queued.ShowVideos, queued.ShowAudio, queued.ShowLinks, queued.Filter });
             }
         }

@@ -1,6 +1,7 @@
 extern alias weixin;
 
 using System;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
@@ -26,6 +27,12 @@ namespace Articles.Tests
         private static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        // The jobs queued on the task page.
+        internal static List<ChatControl.CrawlTask> Tasks(MainForm form)
+        {
+            return Field<List<ChatControl.CrawlTask>>(form.ChatView, "tasks");
         }
 
         // MainForm as Program.Main makes it: the splash first, then the form, shown until its timer
@@ -82,11 +89,11 @@ namespace Articles.Tests
                 Assert.Equal(2, Directory.GetFiles(Path.GetDirectoryName(new SQLiteConnectionStringBuilder(Database.MainConnectionString()).DataSource), "*.db").Length);
 
                 Import(form, "one\ntwo\nthree");
-                Assert.Empty(form.ChatView.Tasks);
+                Assert.Empty(Tasks(form));
 
                 Import(form, "one\ntwo");
-                Assert.Equal(new[] { "one", "two" }, form.ChatView.Tasks.Select(t => t.Settings.OutputPath));
-                Assert.All(form.ChatView.Tasks, t => Assert.Equal(ChatControl.StateWaiting, t.State));
+                Assert.Equal(new[] { "one", "two" }, Tasks(form).Select(t => t.Settings.OutputPath));
+                Assert.All(Tasks(form), t => Assert.Equal(ChatControl.StateWaiting, t.State));
 
                 Assert.NotNull(AppRuntime.Engine);
                 form.Close();
@@ -124,10 +131,10 @@ namespace Articles.Tests
                 Send("http://mp.weixin.qq.com/mp/profile_ext?action=home&__biz=" + Biz + "&uin=MTIz&key=k3y-5a11-01", "wap_sid2=CPrm");
                 WaitFor(() => false, 2);
                 Assert.Empty(store.Fetch<Gzh>("SELECT * FROM Gzh"));
-                Assert.Equal(ChatControl.StateWaiting, form.ChatView.Tasks.Single().State);
+                Assert.Equal(ChatControl.StateWaiting, Tasks(form).Single().State);
 
                 Send("http://mp.weixin.qq.com/mp/profile_ext?action=home&__biz=" + Biz + "&uin=MTIz&key=k3y-5a11-01&pass_ticket=cHQ0", "pgv_pvid=1; wap_sid2=CPrm");
-                WaitFor(() => form.ChatView.Tasks.Single().State == ChatControl.StateDone, 60);
+                WaitFor(() => Tasks(form).Single().State == ChatControl.StateDone, 60);
 
                 Gzh gzh = store.Fetch<Gzh>("SELECT * FROM Gzh").Single();
                 Assert.Equal(new[] { Biz, "Sample Weekly" }, new[] { gzh.biz, gzh.account });

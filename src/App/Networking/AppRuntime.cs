@@ -29,8 +29,6 @@ namespace App.Networking
 
         public static ProxyServer fla { get { return Engine; } }
 
-        public static ProxyServer Proxy { get { return Engine; } }
-
         public static Recorder Preferences { get { return Prefs; } }
 
         public static Recorder FeatureFlags { get { return Prefs; } }
