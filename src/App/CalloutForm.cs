@@ -548,7 +548,9 @@ namespace App
 
 			protected override void OnFormClosing(FormClosingEventArgs e)
 			{
-				if (this.m_Initialized)
+				base.OnFormClosing(e);
+
+				if (this.m_Initialized && !e.Cancel)
 				{
 					if (this.Resizable)
 						UnhookResizeEvents();
@@ -556,8 +558,6 @@ namespace App
 					UnhookDragEvents(this);
 					this.m_Initialized = false;
 				}
-
-				base.OnFormClosing(e);
 			}
 
 			protected override void OnResize(EventArgs e)
@@ -919,6 +919,7 @@ namespace App
 				{
 					m_FooterText = null;
 					// Restores the height saved when the notice was first shown.
+					DetachContentBottom();
 					this.Height = m_HeightWithoutFooter;
 
 					AttachContentBottom();
