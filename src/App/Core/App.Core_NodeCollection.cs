@@ -36,12 +36,11 @@ public class NodeCollection : IList<Container2>, ICollection<Container2>, IEnume
 	[SpecialName]
 	public Container2 FindByName(string name)
 	{
-		// Only the search name is lowered, so nodes match only when their name is already lower
-		// case.
+		// Both the search name and the node name are lowered, so the match ignores case.
 		name = name.ToLower();
 		for (int i = 0; i < items.Count; i++)
 		{
-			if (items[i].zbt().Equals(name))
+			if (items[i].zbt().ToLower().Equals(name))
 			{
 				return items[i];
 			}
@@ -214,9 +213,8 @@ public class NodeCollection : IList<Container2>, ICollection<Container2>, IEnume
 	{
 		foreach (Container2 item in nodes)
 		{
-			// Only the node text is lowered; the search text is compared as given, so mixed-case
-			// text never matches.
-			if (item.zbt().ToLower().Contains(text))
+			// Both the node text and the search text are lowered, so the match ignores case.
+			if (item.zbt().ToLower().Contains(text.ToLower()))
 			{
 				return item;
 			}
