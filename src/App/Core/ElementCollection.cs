@@ -246,12 +246,13 @@ namespace App.Core
             for (int i = 0; i < _list.Count; i++)
             {
                 Element field = _list[i];
-                // After RemoveAt shifts the list, the loop continues at i+1, so an element sitting
-                // directly after a removed match is skipped.
+                // After RemoveAt shifts the list, the index steps back so the element that moved
+                // into the removed slot is checked next.
                 if (field.zmg() == key)
                 {
                     // Next, remove the field from the group.
                     RemoveAt(i);
+                    i--;
                 }
             }
         }
