@@ -444,7 +444,7 @@ namespace App.Designers
 			int num3 = (int)global::System.Math.Ceiling((double)(this.contentBounds.Height / 2f));
 			global::System.Drawing.PointF point = new global::System.Drawing.PointF((float)num2, (float)num3);
 			global::System.Drawing.SizeF format = g.MeasureString(this.Text, this.style.TextFont);
-			global::System.Drawing.PointF pos = new global::System.Drawing.PointF(this.GetTextOrigin(format).X, (float)num3);
+			global::System.Drawing.PointF pos = new global::System.Drawing.PointF(flag ? global::System.Math.Max(point.X, this.GetTextOrigin(format).X) : this.GetTextOrigin(format).X, (float)num3);
 			using (global::System.Drawing.SolidBrush solidBrush = new global::System.Drawing.SolidBrush(this.style.TextColor))
 			{
 				global::Theme.DrawingHelper.DrawText(g, this.Text, this.style, pos);
