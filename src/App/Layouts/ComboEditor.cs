@@ -431,6 +431,11 @@ namespace App.Layouts
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
@@ -447,7 +452,7 @@ namespace App.Layouts
             // 
             // combobox
             // 
-            combobox.Dock = System.Windows.Forms.DockStyle.Fill;
+            combobox.Dock = System.Windows.Forms.DockStyle.None;
             combobox.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             combobox.Location = new System.Drawing.Point(60, 17);
             combobox.Name = App2.ResourceStrings.ComboBoxName();
