@@ -136,6 +136,7 @@ namespace App.Layouts
                 if (ApplicationIcon != null)
                 {
                     iconList = new ImageSet(true, ApplicationIcon.Size, ApplicationIcon);
+                    iconListSmall = iconList;
                 }
                 tibb = new SegmentPainter(ValueParser.ParseSegments(node, Strings, ResourceStrings.ajom(), borderColor2));
                 size = ValueParser.ParseSize(node2[ResourceStrings.aokp()].InnerText);
@@ -266,7 +267,7 @@ namespace App.Layouts
                 }
                 // The title starts 10 px to the right of the icon.
                 rectangle.X = textBounds.Right + 10;
-                textBounds.Width -= textBounds.Right;
+                rectangle.Width -= rectangle.X - bounds.X;
             }
             RenderItem[] iu = wcr.Items;
             foreach (RenderItem ds in iu)
