@@ -27,9 +27,9 @@ namespace App.Model
             int p = 0;
             if (c.StartsWith("./"))//基于当前目录的相对链接
             {
-                p = m.IndexOf("./");
-                if (p > 0) return m.Substring(0, p) + c;
-                return m + c;
+                p = m.LastIndexOf('/');
+                if (p > RootOffset) return m.Substring(0, p + 1) + c.Substring(2);
+                return m + c.Substring(1);
             }
             else if (c.StartsWith("../"))//基于上级目录的相对链接
             {
