@@ -232,7 +232,7 @@ namespace App.Model {
 		}
 
 		/// <summary>
-		/// Like SendRequest but never reads or closes the body, so ResponseText and ResponseBytes
+		/// Like SendRequest but never reads the body, so ResponseText and ResponseBytes
 		/// keep earlier values on success. Only a WebException is caught here, and an IOException
 		/// propagates.
 		/// </summary>
@@ -245,6 +245,7 @@ namespace App.Model {
 				if (httpWebResponse.Cookies.Count > 0) {
 					this.responseCookies = httpWebResponse.Cookies;
 				}
+				httpWebResponse.Close();
 			} catch (WebException ex) {
 				if (ex.Response != null) {
 					HttpWebResponse httpWebResponse2 = (HttpWebResponse)ex.Response;
@@ -254,6 +255,7 @@ namespace App.Model {
 					if (httpWebResponse2.Cookies.Count > 0) {
 						this.responseCookies = httpWebResponse2.Cookies;
 					}
+					httpWebResponse2.Close();
 				}
 				this.errorMessage = ex.Message;
 				this.responseText = ResourceStrings.afav();
