@@ -176,9 +176,12 @@ namespace App.Model
                 }
             }
 
-            lock (Ready)
+            if (success)
             {
-                Ready.Add(id, taskToAbort);
+                lock (Ready)
+                {
+                    Ready.Add(id, taskToAbort);
+                }
             }
 
             // work next task
@@ -284,12 +287,29 @@ namespace App.Model
                             Ready.Remove(taskId);
                         }
 
+                        bool full = false;
                         lock (Running)
                         {
                             if (taskToRun != null)
                             {
-                                Running.Add(taskId, taskToRun);
+                                if (Running.Count < maxConcurrency)
+                                {
+                                    Running.Add(taskId, taskToRun);
+                                }
+                                else
+                                {
+                                    full = true;
+                                }
                             }
+                        }
+
+                        if (full)
+                        {
+                            lock (Ready)
+                            {
+                                Ready.Add(taskId, taskToRun);
+                            }
+                            break;
                         }
 
                         // outside lock...
