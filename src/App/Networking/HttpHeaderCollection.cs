@@ -204,21 +204,31 @@ namespace App.Networking
                 }
             }
 
-            // The setter scans without taking the lock; only the fallback Add locks. Just the
+            // The setter scans and adds while holding the write lock. Just the
             // first match is updated, and duplicates keep their old values.
             set
             {
-                int iLen = this.Headers.Count;
-                for (int i = 0; i < iLen; i++)
+                try
                 {
-                    if (String.Equals(this.Headers[i].Name, name, StringComparison.OrdinalIgnoreCase))
+                    LockForWrite();
+
+                    int iLen = this.Headers.Count;
+                    for (int i = 0; i < iLen; i++)
                     {
-                        this.Headers[i].Value = value;
-                        return;
+                        if (String.Equals(this.Headers[i].Name, name, StringComparison.OrdinalIgnoreCase))
+                        {
+                            this.Headers[i].Value = value;
+                            return;
+                        }
                     }
+
+                    this.Add(name, value);
                 }
 
-                this.Add(name, value);
+                finally
+                {
+                    UnlockForWrite();
+                }
             }
         }
 
