@@ -1094,7 +1094,7 @@ namespace App.Networking
                     }
                     if (ex.SocketErrorCode == SocketError.TimedOut)
                     {
-                        session.gen[App2.ResourceStrings.aglj()] = string.Format(App2.ResourceStrings.ahqn(), body.Length);
+                        session.gen[App2.ResourceStrings.aglj()] = string.Format(App2.ResourceStrings.ahqn(), bufferBody ? body.Length : totalRead);
                         session.gem.SendErrorResponse(408, App2.ResourceStrings.agll(), App2.ResourceStrings.ahqo());
                         return false;
                     }
