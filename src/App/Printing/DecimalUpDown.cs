@@ -272,8 +272,9 @@ namespace App.Printing
 
 		/// <summary>
 		/// Wraps values below the minimum and values at or above the maximum back into range, using
-		/// the maximum as the modulus. For example, with min 0 and max 100, −5 becomes 95 and 130
-		/// becomes 30. A maximum of 0 makes % throw DivideByZeroException.
+		/// the span from the minimum to the maximum as the modulus. For example, with min 0 and max
+		/// 100, −5 becomes 95 and 130 becomes 30. A maximum equal to the minimum makes % throw
+		/// DivideByZeroException.
 		/// </summary>
 		private decimal WrapValue(decimal dvalue)
 		{
@@ -281,12 +282,12 @@ namespace App.Printing
 			if (flag)
 			{
 				decimal d = Math.Abs(this.minimum - dvalue);
-				dvalue = this.maximum - d % this.maximum;
+				dvalue = this.maximum - d % (this.maximum - this.minimum);
 			}
 			bool flag2 = dvalue >= this.maximum;
 			if (flag2)
 			{
-				dvalue %= this.maximum;
+				dvalue = this.minimum + (dvalue - this.maximum) % (this.maximum - this.minimum);
 			}
 			return dvalue;
 		}
@@ -317,7 +318,7 @@ namespace App.Printing
 				if (flag)
 				{
 					// Decimal overflow falls back to the minimum instead of throwing.
-					num %= this.maximum;
+					num = this.minimum + (num - this.maximum) % (this.maximum - this.minimum);
 				}
 			}
 			catch (OverflowException)
