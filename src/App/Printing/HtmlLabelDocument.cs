@@ -501,8 +501,10 @@ namespace App.Printing {
                     if (found > -1) {
                         // Empty lines (found == start) and a break as the very last character emit
                         // no break run. Example: "a\n\nb" gives "a", a break, then "b".
-                        if (found < content.Length - 1 && found != start) {
+                        if (found != start) {
                             ParseText(content.Substring(start, found - start), block);
+                        }
+                        if (found < content.Length - 1 && found != start) {
                             current = new StyledLabel(current);
                             current.SetIndex(blockIndex);
                             current.SetText(App2.ResourceStrings.afqc());
