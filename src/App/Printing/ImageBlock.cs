@@ -85,12 +85,12 @@ namespace App.Printing
 		internal int MeasureWidth(Graphics graphics)
 		{
 			// A width of -1 means "not set", so the image's own pixel width is used instead. An
-			// explicit width is added as is, with no DPI scaling.
+			// explicit width is scaled by the DPI ratio together with the border and margins.
 			bool flag = !(this.width == -1f);
 			int result;
 			if (flag)
 			{
-				result = (int)Math.Ceiling((double)(this.width + (float)(2 * this.border) + (float)this.margins.Left + (float)this.margins.Right));
+				result = (int)Math.Ceiling((double)((this.width + (float)(2 * this.border) + (float)this.margins.Left + (float)this.margins.Right) * (this.image != null ? graphics.DpiX / this.image.HorizontalResolution : 1f)));
 			}
 			else
 			{
@@ -128,7 +128,7 @@ namespace App.Printing
 			int result;
 			if (flag)
 			{
-				result = (int)Math.Ceiling((double)(this.height + (float)(2 * this.border) + (float)this.margins.Top + (float)this.margins.Bottom));
+				result = (int)Math.Ceiling((double)((this.height + (float)(2 * this.border) + (float)this.margins.Top + (float)this.margins.Bottom) * (this.image != null ? graphics.DpiY / this.image.VerticalResolution : 1f)));
 			}
 			else
 			{
@@ -262,8 +262,8 @@ namespace App.Printing
 				num2 = 1f;
 			}
 			float num3;
-			// Unlike MeasureWidth, an explicit width here is scaled by the DPI ratio, so the drawn
-			// size and the measured size differ whenever the ratio is not 1.
+			// As in MeasureWidth, an explicit width here is scaled by the DPI ratio, so the drawn
+			// size and the measured size agree.
 			if (this.width == -1f)
 			{
 				if (this.image != null)
