@@ -124,7 +124,7 @@ namespace App.Printing
 			set
 			{
 				index = value;
-				Invalidate();
+				UpdateVisuals();
 			}
 		}
 
@@ -528,9 +528,9 @@ namespace App.Printing
 
 		public void SetFourthIconVisible(bool flag)
 		{
-			// Repaints only the old bounds, which are empty until the icon has been drawn once.
+			// Repaints the whole control, since the icon bounds are only set during paint.
 			fourthIconVisible = flag;
-			Invalidate(fourthIconBounds);
+			Invalidate();
 		}
 
 		protected virtual void OnClicked(EventArgs e)
