@@ -126,7 +126,7 @@ namespace App.Printing
 				_fontName = source._fontName;
 				_size = source._size;
 				_unit = source._unit;
-				_font = source._font;
+				_font = source._font != null ? (Font)source._font.Clone() : null;
 				_foreColor = source._foreColor;
 				_shadowColor = source._shadowColor;
 				_outlineColor = source._outlineColor;
