@@ -81,8 +81,8 @@ namespace App.Printing
 						culture = CultureInfo.CurrentCulture;
 					}
 					// The separator used is the first character of the culture's list separator.
-					// ConvertTo may append extra text after it, which Trim on each field does not
-					// remove, but integer parsing tolerates surrounding whitespace.
+					// ConvertTo may append extra text after it; the colour field is trimmed, and
+					// integer parsing tolerates surrounding whitespace.
 					char separator = culture.TextInfo.ListSeparator[0];
 					// These defaults apply to any trailing fields that are missing, for example
 					// "True" alone gives Yellow, width 3 and offsets 0.
@@ -105,7 +105,7 @@ namespace App.Printing
 						bool flag5 = index > 0;
 						if (flag5)
 						{
-							string colorText = rest.Substring(0, index);
+							string colorText = rest.Substring(0, index).Trim();
 							try
 							{
 								// The colour is tried first as hex ARGB, then as a colour name. An
