@@ -39,7 +39,7 @@ namespace App.Xml
                     num++;
                 }
 
-                return (num == index) ? entries[enumerator.Current] : default(T0);
+                return (num == index && num < entries.Count) ? entries[enumerator.Current] : default(T0);
             }
             set
             {
@@ -181,8 +181,8 @@ namespace App.Xml
         {
             string lowkey = TextHelper.ToLowerTrimmed(key);
 
-            entries.Add(key, value);
             keyMap.Add(lowkey, key);
+            entries.Add(key, value);
         }
 
         private void SetEntry(string key, T0 value)
