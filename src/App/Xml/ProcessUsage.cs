@@ -64,12 +64,11 @@ namespace App.Xml {
 			}
 			private DateTime ToDateTime(System.Runtime.InteropServices.ComTypes.FILETIME fileTime) {
 				try {
-					// The halves are signed ints, so a negative half is clamped to 0 before the
-					// sign-extended combine would corrupt the value.
-					if (fileTime.dwLowDateTime < 0) fileTime.dwLowDateTime = 0;
+					// The halves are signed ints, so the low half is read as unsigned and a negative
+					// high half is clamped to 0 before a sign-extended combine would corrupt the value.
 					if (fileTime.dwHighDateTime < 0) fileTime.dwHighDateTime = 0;
 
-					long ticks = (long)fileTime.dwHighDateTime << 32 | (long)fileTime.dwLowDateTime;
+					long ticks = (long)fileTime.dwHighDateTime << 32 | (long)(uint)fileTime.dwLowDateTime;
 					return DateTime.FromFileTimeUtc(ticks);
 				} catch {
 					// Values out of DateTime range give default(DateTime) instead of an exception.
