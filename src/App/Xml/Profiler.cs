@@ -306,12 +306,13 @@ namespace App.Xml
         }
      
         /// <summary>
-        /// Writes one block per timer. The loop takes no lock, so a timer added or removed by
-        /// another thread while it runs can make the enumeration throw.
+        /// Writes one block per timer. The loop holds the lock on the map, so timers cannot be
+        /// added or removed by another thread while it runs.
         /// </summary>
         public static void SaveReport(string logFile)
         {
             using (TextWriter tw = File.CreateText(logFile))
+            using (new ThreadLock(profilers, ResourceStrings.akul()))
             {
                 foreach (string key in profilers.Keys)
                 {
@@ -611,8 +612,8 @@ namespace App.Xml
         }
 
         /// <summary>
-        /// Reads the part after the first '|'. A key with the marker but no '|' makes items[1]
-        /// throw IndexOutOfRangeException.
+        /// Reads the part after the first '|'. A key with the marker but no '|' gives an empty
+        /// string.
         /// </summary>
         private static string FindMirrorKey(string item)
         {
@@ -620,7 +621,7 @@ namespace App.Xml
             {
                 string[] items = item.Split('|');
 
-                if (items.Length > 0)
+                if (items.Length > 1)
                 {
                     string mirrorkey = items[1] ?? ResourceStrings.afav();
 
