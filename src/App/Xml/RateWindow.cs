@@ -92,9 +92,9 @@ namespace App.Xml
                 return 0;
             // The elapsed span is measured from the oldest entry still in the window.
             var ts1 = DateTime.Now - this[0].Timestamp;
-            // TimeSpan.Minutes and Seconds are components, not totals, and any hours part is left
-            // out. For 2 min 30 s this gives 2.5.
-            var minutes = (decimal)(ts1.Minutes + ((decimal)ts1.Seconds / 60));
+            // Whole minutes of the span, hours and days included, plus the seconds component.
+            // For 2 min 30 s this gives 2.5.
+            var minutes = (decimal)((long)ts1.TotalMinutes + ((decimal)ts1.Seconds / 60));
             // Less than one second since the oldest entry gives zero minutes. The method then
             // returns 0 instead of dividing by zero.
             if (minutes == 0)
