@@ -32,7 +32,11 @@ namespace App.Xml {
 			// With wait, this blocks until the other instance releases the mutex. An
 			// AbandonedMutexException can come from WaitOne if the owner exited without releasing.
 			if (!this.ownsMutex && wait && !this.accessDenied) {
-				this.mutex.WaitOne();
+				try {
+					this.mutex.WaitOne();
+				} catch (AbandonedMutexException) {
+					// The mutex is acquired even though the previous owner did not release it.
+				}
 				this.ownsMutex = true;
 			}
 		}
