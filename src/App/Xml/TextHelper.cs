@@ -134,10 +134,10 @@ namespace App.Xml
 
 			if( end != -1 )
 			{
-				// end is pushed forward to the next space but stops at the last index, so a span
-				// ending in the final word drops its last character; end must not exceed
+				// end is pushed forward to the next space or the end of the string, so a span
+				// ending in the final word keeps all of it; end must not exceed
 				// str.Length.
-				while( end < str.Length - 1 && str[end] != ' ' )
+				while( end < str.Length && str[end] != ' ' )
 				{
 					end++; // take a step forwards
 				}
@@ -438,9 +438,9 @@ namespace App.Xml
 		public static string ComputeMd5Hex( string str )
 		{
 			System.Security.Cryptography.MD5 md5Hasher = new System.Security.Cryptography.MD5CryptoServiceProvider();
-			// ASCII encoding turns every non-ASCII character into the same byte, so strings
-			// differing only in such characters hash identically.
-			byte[] bytes = md5Hasher.ComputeHash( Encoding.ASCII.GetBytes( str ) );
+			// UTF-8 encoding keeps non-ASCII characters distinct; ASCII-only input yields the same
+			// bytes as ASCII encoding.
+			byte[] bytes = md5Hasher.ComputeHash( Encoding.UTF8.GetBytes( str ) );
 			StringBuilder hash = new StringBuilder();
 			int i = 0;
 
