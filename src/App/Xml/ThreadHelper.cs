@@ -565,19 +565,33 @@ namespace App.Xml
 
 		private static void ProcessQueue()
 		{
-			lock( queue )
+			while( true )
 			{
-				// the lock is held while delegates run, so callers enqueueing during a long worker
-				// block until the queue drains.
-				while( queue.Count > 0 )
-				{
-					InvokeRequest queued = queue.Dequeue();
+				InvokeRequest queued;
 
+				// the lock is held only while dequeueing, so callers can enqueue while a worker runs.
+				lock( queue )
+				{
+					if( queue.Count == 0 )
+					{
+						break;
+					}
+					queued = queue.Dequeue();
+				}
+
+				try
+				{
 					if( queued.Handler != null )
 					{
 						ExecuteDelegate( queued );
 					}
-
+				}
+				catch( Exception e )
+				{
+					Debug.WriteLine( e );
+				}
+				finally
+				{
 					// Completed is set even when Handler is null, so a waiting caller is always
 					// released.
 					queued.Completed = true;
