@@ -36,7 +36,7 @@ namespace App.Xml
             {
                 // InnerText concatenates all descendant text, so a node with child elements
                 // returns their joined text.
-                result = selectedNode.InnerText;
+                result = HttpUtility.HtmlDecode(selectedNode.InnerText);
             }
             else
             {
@@ -54,7 +54,7 @@ namespace App.Xml
             XmlNodeList selectedNodes = node.SelectNodes(name.ToString());
             foreach (XmlNode selectedNode in selectedNodes)
             {
-                result.Add(selectedNode.InnerText);
+                result.Add(HttpUtility.HtmlDecode(selectedNode.InnerText));
             }
             return result;
         }
