@@ -125,7 +125,7 @@ namespace App.Xml
                 writer.WriteAttributeString(ResourceStrings.ajis(), type.FullName + ResourceStrings.agqr() + type.Assembly.ToString());
                 if (type.IsEnum)
                 {
-                    writer.WriteString(((int)value).ToString(formatProvider));
+                    writer.WriteString(Convert.ToString(Convert.ChangeType(value, Enum.GetUnderlyingType(type), formatProvider), formatProvider));
                 }
                 else if (typeValue != null)
                 {
@@ -247,7 +247,7 @@ namespace App.Xml
             Dictionary<string, ObjectNode> nodesById = new Dictionary<string, ObjectNode>();
             ObjectNode root = ReadNode(document.DocumentElement.ChildNodes[0], nodesById, GetErrorHandler());
             SetObjectIds(new ObjectIdRegistry());
-            object result = root.Materialize(null, nodesById);
+            object result = root.Materialize(typeof(object), nodesById);
             if (result == null)
             {
                 GetErrorHandler().Invoke(ResourceStrings.akwz());
@@ -347,6 +347,23 @@ namespace App.Xml
             string simpleName = parts[0];
             string assembly = parts[1];
             return Binder.BindToType(assembly, simpleName);
+        }
+
+        private static Type[] GetGenericInterfaceArguments(Type type, Type genericInterface, int count)
+        {
+            foreach (Type candidate in type.GetInterfaces())
+            {
+                if (candidate.IsGenericType && candidate.GetGenericTypeDefinition() == genericInterface)
+                {
+                    return candidate.GetGenericArguments();
+                }
+            }
+            Type[] fallback = new Type[count];
+            for (int index = 0; index < count; index++)
+            {
+                fallback[index] = typeof(object);
+            }
+            return fallback;
         }
 
         private abstract class ObjectNode
@@ -634,7 +651,7 @@ namespace App.Xml
                     if (targetType.IsAssignableFrom(declaredType))
                     {
                         list = Activator.CreateInstance(declaredType);
-                        Type itemType = list.GetType().GetGenericArguments()[0];
+                        Type itemType = GetGenericInterfaceArguments(list.GetType(), typeof(IList<>), 1)[0];
                         foreach (ObjectNode itemNode in listItemNodes)
                         {
                             object item = itemNode.Materialize(itemType, nodesById);
@@ -694,12 +711,14 @@ namespace App.Xml
                         type = targetType;
                     }
                     dictionary = Activator.CreateInstance(type);
-                    Type keyType = dictionary.GetType().GetGenericArguments()[0];
-                    Type valueType = dictionary.GetType().GetGenericArguments()[1];
-                    bool compatible = declaredType == targetType || ((keyType.IsAssignableFrom(declaredType.GetGenericArguments()[0]) || keyType.GetConstructor(new Type[]
+                    Type[] dictionaryArguments = GetGenericInterfaceArguments(dictionary.GetType(), typeof(IDictionary<,>), 2);
+                    Type[] declaredArguments = GetGenericInterfaceArguments(declaredType, typeof(IDictionary<,>), 2);
+                    Type keyType = dictionaryArguments[0];
+                    Type valueType = dictionaryArguments[1];
+                    bool compatible = declaredType == targetType || ((keyType.IsAssignableFrom(declaredArguments[0]) || keyType.GetConstructor(new Type[]
                     {
                         typeof(string)
-                    }) != null) && (valueType.IsAssignableFrom(declaredType.GetGenericArguments()[1]) || valueType.GetConstructor(new Type[]
+                    }) != null) && (valueType.IsAssignableFrom(declaredArguments[1]) || valueType.GetConstructor(new Type[]
                     {
                         typeof(string)
                     }) != null));
