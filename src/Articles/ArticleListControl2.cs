@@ -379,6 +379,7 @@ internal class ArticleListControl2 : UserControl
 		{
 			// A row without a Gzh clears the counters and paging but leaves the old rows in the
 			// article grid.
+			currentAccount = null;
 			contentCount = 0;
 			TotalRecords = 0;
 			CurrentPage = 1;
@@ -1137,6 +1138,12 @@ internal class ArticleListControl2 : UserControl
 				{
 					foreach (DataGridViewRow item in list)
 					{
+						Gzh removedGzh = (Gzh)item.Tag;
+						accountsByBiz.Remove(removedGzh.biz);
+						if (currentAccount == removedGzh)
+						{
+							currentAccount = null;
+						}
 						accountGrid.Rows.Remove(item);
 					}
 				});

@@ -117,6 +117,13 @@ namespace Articles.Tests
 
                 CrawlSettings queued = TaskPageTests.Tasks(mainForm).Single().Settings;
                 Assert.Equal(new object[] { "acc", true, false, false, CodeKind.Default }, new object[] { queued.OutputPath, queued.ShowVideos, queued.ShowAudio, queued.ShowLinks, queued.Filter });
+
+                // A name-only row has no account, so the menu queues nothing for the one before it.
+                mainForm.historyView.AddAccountNames(new List<string> { "other" });
+                Field<DataGridView>(mainForm.historyView, "accountGrid").Rows[1].Selected = true;
+                Field<ToolStripMenuItem>(mainForm.historyView, "crawlMenuItem").PerformClick();
+
+                Assert.Single(TaskPageTests.Tasks(mainForm));
             }
         }
 
@@ -139,6 +146,9 @@ namespace Articles.Tests
                 Assert.Equal(new[] { ResourceStrings.afin() }, shown);
                 Assert.Equal(0, main.ExecuteScalar<int>("SELECT COUNT(*) FROM Gzh"));
                 Assert.Equal(0, accounts.Rows.Count);
+
+                view.AddAccountRowAsync(gzh);
+                Assert.Equal(1, accounts.Rows.Count);
             }
         }
 
