@@ -300,7 +300,7 @@ namespace Articles
 				{
 					throw new InvalidOperationException(ResourceStrings.agjb());
 				}
-				this.session.gfe(ExtendedFlags.RequestStreamed, !value);
+				this.session.gfe(ExtendedFlags.RequestStreamed, value);
 			}
 		}
 
