@@ -43,10 +43,9 @@ public static class ProxySettings
 
     public static bool EnableHttps = true;
     public static System.Security.Authentication.SslProtocols ClientSslProtocols =
-        System.Security.Authentication.SslProtocols.Ssl2 |
+        System.Security.Authentication.SslProtocols.Tls |
         System.Security.Authentication.SslProtocols.Tls11 |
-        System.Security.Authentication.SslProtocols.Tls12 |
-        System.Security.Authentication.SslProtocols.Default;
+        System.Security.Authentication.SslProtocols.Tls12;
     public static System.Security.Authentication.SslProtocols ServerSslProtocols = System.Security.Authentication.SslProtocols.Default;
     internal static bool ForceTls = true;
     public static Version ProductVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
