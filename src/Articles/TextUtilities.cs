@@ -306,12 +306,13 @@ namespace Articles
 			int num = -1;
 			int num2 = 0;
 			StringBuilder stringBuilder = new StringBuilder();
-			// Each search restarts one character after the previous hit rather than after its end.
+			// Each search restarts at the end of the previous hit.
 			while ((num = s.IndexOf(oldValue, num + 1, comparison)) >= 0)
 			{
 				stringBuilder.Append(s, num2, num - num2);
 				stringBuilder.Append(newValue);
 				num2 = num + oldValue.Length;
+				num = num2 - 1;
 			}
 			stringBuilder.Append(s, num2, s.Length - num2);
 			return stringBuilder.ToString();
