@@ -12,9 +12,9 @@ namespace Concurrency
         public int Flags;
 
         /// <summary>
-        /// ByValArray with a string field; the 260 entries bound the inline buffer size.
+        /// Inline buffer of 260 characters bounds the file name size.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 260)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
         public string FileName;
 
         /// <summary>
