@@ -2,6 +2,7 @@ using System.Runtime.InteropServices;
 
 namespace Concurrency
 {
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
     public struct KeyboardState
     {
         public byte Ctrl;
@@ -17,9 +18,9 @@ namespace Concurrency
         public byte Num;
 
         /// <summary>
-        /// Declared as a two-element inline array but typed as a single byte.
+        /// First byte of a two-byte reserved block; the struct size covers the second byte.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+        [MarshalAs(UnmanagedType.U1)]
         public byte Reserved;
     }
 }
