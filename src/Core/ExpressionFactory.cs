@@ -80,7 +80,8 @@ namespace Core {
                     refParameters.Add(new AssignmentInfo{
                                Value = argument, 
                                Variable = variable, 
-                               IsOut = parameter.IsOut
+                               IsOut = parameter.IsOut, 
+                               Index = i
                            });
                     argument = variable;
                 }
@@ -119,7 +120,14 @@ namespace Core {
                     }
                     variables.Add(refParameter.Variable);
                 }
-                body.Add(call);
+                var resultVariable = Expression.Variable(call.Type);
+                variables.Add(resultVariable);
+                body.Add(Expression.Assign(resultVariable, call));
+                foreach (var refParameter in refParameters) {
+                    var slot = Expression.ArrayAccess(args, Expression.Constant(refParameter.Index));
+                    body.Add(Expression.Assign(slot, this.EnsureCast(refParameter.Variable, typeof(object))));
+                }
+                body.Add(resultVariable);
                 call = Expression.Block(variables, body);
             }
             return call;
@@ -252,6 +260,7 @@ namespace Core {
             public Expression Value;
             public ParameterExpression Variable;
             public bool IsOut;
+            public int Index;
         } // AssignmentInfo
         
         #endregion
