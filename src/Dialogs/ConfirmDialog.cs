@@ -38,8 +38,8 @@ namespace Dialogs
 		/// <param name="e">イベントのデータ</param>
 		private void OnSelect1Click(object sender, EventArgs e)
 		{
-			// Both choice buttons set OK, so the result alone does not tell the caller which
-			// choice was picked.
+			// The first choice button sets OK and the second sets No, so the result tells the
+			// caller which choice was picked.
 			this.DialogResult = DialogResult.OK;
 			this.Close();
 		}
@@ -51,7 +51,7 @@ namespace Dialogs
 		/// <param name="e">イベントのデータ</param>
 		private void OnSelect2Click(object sender, EventArgs e)
 		{
-			this.DialogResult = DialogResult.OK;
+			this.DialogResult = DialogResult.No;
 			this.Close();
 		}
 
