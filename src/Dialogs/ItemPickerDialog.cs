@@ -229,7 +229,7 @@ namespace Dialogs
 			this.BTN_Decide.Mode = ButtonStyle.Default;
 			this.BTN_Decide.Anchor = AnchorStyles.Bottom;
 			this.BTN_Decide.Cursor = Cursors.Hand;
-			this.BTN_Decide.DialogResult = DialogResult.OK;
+			this.BTN_Decide.DialogResult = DialogResult.None;
 			this.BTN_Decide.Location = new Point(228, 400);
 			this.BTN_Decide.Name = ResourceStrings.DecideButtonName();
 			this.BTN_Decide.Size = new Size(59, 33);

@@ -57,6 +57,9 @@ namespace Articles.Tests
                 Assert.Equal(new[] { true, false, true }, new[] { grid.Rows[0].Visible, grid.Rows[1].Visible, grid.Rows[2].Visible });
 
                 grid.ClearSelection();
+                Field<Button>(dialog, "BTN_Decide").PerformClick();
+                Assert.Equal(DialogResult.None, dialog.DialogResult);
+
                 grid.Rows[2].Selected = true;
                 Field<Button>(dialog, "BTN_Decide").PerformClick();
 
