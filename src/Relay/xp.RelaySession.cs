@@ -91,9 +91,12 @@ namespace Relay
         /// </summary>
         private void WaitForCompletion()
         {
-            // The event is created only here, so a Close that runs before this point sets nothing
-            // and the wait blocks until a later Close.
-            doneEvent = new AutoResetEvent(false);
+            // The event is normally created in Pump before any read is posted, so a Close that
+            // runs before this point still sets it and the wait returns at once.
+            if (null == doneEvent)
+            {
+                doneEvent = new AutoResetEvent(false);
+            }
             App.Networking.AppRuntime.flz(App2.ResourceStrings.aoez());
             doneEvent.WaitOne();
             App.Networking.AppRuntime.flz(App2.ResourceStrings.aofa());
@@ -133,6 +136,7 @@ namespace Relay
             sourceBuffer = new byte[16384];
             targetBuffer = new byte[16384];
             running = true;
+            doneEvent = new AutoResetEvent(false);
             if (Articles.ProxySettings.EnableCompression)
             {
                 App.Networking.AppRuntime.flz(string.Format(App2.ResourceStrings.aofd(), session.aqht, fullDuplex ? App2.ResourceStrings.aoff() : App2.ResourceStrings.aofe(), source, target));
