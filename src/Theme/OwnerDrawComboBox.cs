@@ -53,9 +53,11 @@ namespace Theme
             // the control colour drawn over its edge.
             if (!this.Enabled && m.Msg == 0x000F)
             {
-                Graphics g = this.CreateGraphics();
-                Pen p = new Pen(SystemColors.Control, 2);
-                g.DrawRectangle(p, this.ClientRectangle);
+                using (Graphics g = this.CreateGraphics())
+                using (Pen p = new Pen(SystemColors.Control, 2))
+                {
+                    g.DrawRectangle(p, this.ClientRectangle);
+                }
             }
         }
     }
