@@ -17,8 +17,8 @@ namespace Theme {
     [Designer(typeof(WindowPositionKeeperDesigner))]
     [ToolboxItem(true)]
     [ToolboxBitmap(typeof(WindowPositionKeeper))]
-    [ProvideProperty("RestoreLocation", typeof(Control))]
-    [ProvideProperty("RestoreColumnsWidth", typeof(ListView))]
+    [ProvideProperty("SavePosition", typeof(Control))]
+    [ProvideProperty("SaveColumnWidths", typeof(ListView))]
     public class WindowPositionKeeper : Component, IExtenderProvider {
         private string registryPath;                                                                    // root registry folder to store entries in
         private string parentPath;// registry subfolder within registryPath to store entries for this
