@@ -220,9 +220,11 @@ namespace Utilities
 
                 foreach (string section in sections)
                 {
-                    string[] sctionComps = section.Split(new char[] { '=' });
-                    // Only the text up to the second '=' is kept. An entry with no '=' throws
-                    // here, and so does a repeated key.
+                    string[] sctionComps = section.Split(new char[] { '=' }, 2);
+                    // The value keeps any further '='. An entry with no '=' is skipped, and a
+                    // repeated key keeps its first value.
+                    if (sctionComps.Length < 2 || rtnTreasure.ContainsKey(sctionComps[0]))
+                        continue;
                     rtnTreasure.Add(sctionComps[0], sctionComps[1]);
                 }
             }
