@@ -215,8 +215,9 @@ namespace Utilities
                 using (new SingleInstanceGuard(App2.ResourceStrings.ajrr(), true))
                 {
                     // If opening a counter fails, the category is taken to be broken. It is
-                    // deleted and created again on the next pass. This loop has no retry limit, so
-                    // a failure that keeps coming back keeps it spinning.
+                    // deleted and created again on the next pass. If it still fails after being
+                    // created again, or cannot be deleted, initialization gives up.
+                    var recreated = false;
                     while (true)
                     {
                         if (!PerformanceCounterCategory.Exists(this.GetCategoryName()))
@@ -227,14 +228,22 @@ namespace Utilities
                         var success = CreateCounters(created, instanceName);
                         if (!success)
                         {
+                            if (recreated)
+                            {
+                                return;
+                            }
+
                             try
                             {
-                                // A failed delete is ignored and the next pass tries again.
+                                // A failed delete ends initialization, since the next pass would meet the same category.
                                 PerformanceCounterCategory.Delete(this.GetCategoryName());
                             }
                             catch
                             {
+                                return;
                             }
+
+                            recreated = true;
                         }
 
                         if (success)
