@@ -324,13 +324,14 @@ namespace Utilities
             // parsed, so the comparison strings are expected to be two characters long.
             if (arrData[1].EndsWith(ResourceStrings.ajrx(), StringComparison.OrdinalIgnoreCase))
             {
-               // The suffix adds 12 to the hour parsed before it. For example, "3:15pm" gives hour
+               // The suffix adds 12 to an hour below 12 parsed before it. For example, "3:15pm" gives hour
                // 15.
-               hour += 12;
+               if (hour < 12) hour += 12;
                arrData[1] = arrData[1].Substring(0, arrData[1].Length - 2);
             }
             else if (arrData[1].EndsWith(ResourceStrings.ajry(), StringComparison.OrdinalIgnoreCase))
             {
+               if (hour == 12) hour = 0;
                arrData[1] = arrData[1].Substring(0, arrData[1].Length - 2);
             }
 
@@ -353,8 +354,7 @@ namespace Utilities
       {
          // Parse the date string into its parts first.
          var convertedDate = ParseDateParts(date);
-         // Formats using the machine's current UTC offset, not the offset that applied on the
-         // parsed date.
+         // Formats using the UTC offset this machine's zone applies on the parsed date.
          var died = FormatWithUtcOffset(convertedDate);
          return died;
       }
@@ -748,19 +748,18 @@ namespace Utilities
       /// <returns></returns>
       public static string FormatWithUtcOffset(DateTime datetime)
       {
-         // The offset is taken for the present moment on this machine, not for the value being
-         // formatted. Only the whole-hour part is used, so an offset of +05:30 contributes 5.
-         var now = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now);
+         // The offset is the one this machine's zone applies on the value being formatted. The
+         // hour and minute parts are written separately, so an offset of +05:30 gives 05 and 30.
+         var now = TimeZone.CurrentTimeZone.GetUtcOffset(datetime);
          var h = now.Hours;
          // The hour is padded to two digits after the positive-sign prefix. For example, 3 becomes
          // "03".
          var ustring = ResourceStrings.aiix() + h.ToString().PadLeft(2, '0');
          // For negative offsets the sign prefix is swapped and the hour is made positive before
          // padding, so -5 becomes "05" after the minus prefix.
-         if (h < 0) ustring = ResourceStrings.afem() + (h*-1).ToString().PadLeft(2, '0');
-         // PadRight fills the offset text to five characters with trailing zeros, which stands in
-         // for the minutes of the offset.
-         var output = datetime.ToString(ResourceStrings.ajst() + ustring.PadRight(5, '0'));
+         if (now < TimeSpan.Zero) ustring = ResourceStrings.afem() + (h*-1).ToString().PadLeft(2, '0');
+         // The minutes of the offset follow the hour, padded to two digits.
+         var output = datetime.ToString(ResourceStrings.ajst() + ustring + Math.Abs(now.Minutes).ToString().PadLeft(2, '0'));
          return output;
       }
 
