@@ -257,7 +257,7 @@ namespace Utilities
                     builder.AppendFormat(App2.ResourceStrings.akfs(), headerName);
                 }
 
-                SetThreadFilter(builder.ToString());
+                WriteToLogFile(builder.ToString());
             }
         }
         #endregion
@@ -284,7 +284,7 @@ namespace Utilities
                                                    logObj.GetString(App2.ResourceStrings.akga()),
                                                    logObj.GetString(App2.ResourceStrings.akgb()),
                                                    logObj.GetString(App2.ResourceStrings.akft()));
-            SetThreadFilter(debugString);
+            WriteToLogFile(debugString);
         }
 
         public static string FormatEntry(string logMessage)
