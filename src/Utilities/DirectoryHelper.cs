@@ -147,7 +147,7 @@ namespace Utilities
             {
                 Debug.WriteLine(App2.ResourceStrings.akgr());
                 Debug.WriteLine(x.Message);
-                if (silentFailure)
+                if (false == silentFailure)
                     throw x;
             }
         }
