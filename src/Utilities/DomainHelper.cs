@@ -130,9 +130,11 @@ namespace Utilities {
 		/// <summary>
 		/// ドメインのサフィックス一覧を読み込み済みかどうかです。
 		/// </summary>
-		private static bool suffixesLoaded = false;
+		private static volatile bool suffixesLoaded = false;
 
 		private static UniqueSet<string> suffixes = new UniqueSet<string>();
+
+		private static readonly object suffixesLock = new object();
 
 		/// <summary>
 		/// ドメインのサフィックス一覧をメモリー上に展開します。
@@ -144,19 +146,19 @@ namespace Utilities {
 				return;
 			}
 
-			// A new set is assigned, so the object used as the lock in GetRegistrableDomain can
-			// change while the lock is held.
-			suffixes = new UniqueSet<string>();
+			// A new set is filled locally and published only once it is complete.
+			UniqueSet<string> loaded = new UniqueSet<string>();
 			string src = App2.ResourceStrings.akow().ToLower();
 			string[] data = src.Split(new char[]{'\r' , '\n'} , StringSplitOptions.RemoveEmptyEntries);
             var e = data.GetEnumerator();
             while (e.MoveNext()) {
                 string suffix = (string)e.Current;
-				if(!suffixes.Contains(suffix)) {
-					suffixes.Add(suffix);
+				if(!loaded.Contains(suffix)) {
+					loaded.Add(suffix);
 				}
 			}
 
+			suffixes = loaded;
 			suffixesLoaded = true;
 		}
 
@@ -183,7 +185,7 @@ namespace Utilities {
 				return string.Empty;
 			}
 			if(!suffixesLoaded) {
-				lock(suffixes) {
+				lock(suffixesLock) {
 					LoadSuffixes();
 				}
 			}
