@@ -18,7 +18,7 @@ namespace Utilities
     public class FileHelper
     {
         [DllImport("urlmon.dll", EntryPoint = "FindMimeFromData", CharSet = CharSet.Auto)]
-        private static extern UInt32 FindMimeFromData(UInt32 pBC, [MarshalAs(UnmanagedType.LPStr)] string pwzUrl, [MarshalAs(UnmanagedType.LPArray)] byte[] pBuffer, uint cbSize, [MarshalAs(UnmanagedType.LPStr)] string pwzMimeProposed, UInt32 dwMimeFlags, out UInt32 ppwzMimeOut, UInt32 dwReserved);
+        private static extern UInt32 FindMimeFromData(UInt32 pBC, [MarshalAs(UnmanagedType.LPStr)] string pwzUrl, [MarshalAs(UnmanagedType.LPArray)] byte[] pBuffer, uint cbSize, [MarshalAs(UnmanagedType.LPStr)] string pwzMimeProposed, UInt32 dwMimeFlags, out IntPtr ppwzMimeOut, UInt32 dwReserved);
 
         //
         // Резюме:
@@ -1352,7 +1352,7 @@ namespace Utilities
                 // HashAlgorithm.Create returns an algorithm chosen by name. If the name is not
                 // recognised the result is null, and the exception this causes is caught below.
                 using (HashAlgorithm hashAlgorithm = HashAlgorithm.Create(App2.ResourceStrings.agdz()))
-                using (FileStream inputStream = new FileStream(urlString, FileMode.Open))
+                using (FileStream inputStream = new FileStream(urlString, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     byte[] buff = hashAlgorithm.ComputeHash(inputStream);
                     // BitConverter output is uppercase hex pairs separated by dashes. Any failure,
@@ -1951,7 +1951,7 @@ namespace Utilities
                 // 0, and PtrToStringUni on a zero pointer returns null, so the method can return
                 // null as well as a type or an empty string.
                 FindMimeFromData(0, null, data, size, null, 0u, out var ppwzMimeOut, 0u);
-                IntPtr ptr = new IntPtr(ppwzMimeOut);
+                IntPtr ptr = ppwzMimeOut;
                 result = Marshal.PtrToStringUni(ptr);
                 // The type string is allocated by the callee with the COM task allocator, so it
                 // must be released with FreeCoTaskMem once it has been copied into a managed
