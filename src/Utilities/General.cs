@@ -326,6 +326,7 @@ namespace Utilities
                         {
                             return;
                         }
+                        this.state = OperationState.Failed;
                         break;
                     default:
                         // Failed marks "stopping in progress" while OnStopping runs outside the
@@ -451,8 +452,8 @@ namespace Utilities
                         DataSet ds = new DataSet();
                         ds.ReadXml(xnr);
 
-                        // The whole document is loaded, and the first table it holds is returned.
-                        dataTable = ds.Tables[0];
+                        // The whole document is loaded, and the table with the requested name is returned.
+                        dataTable = ds.Tables[tableName];
                         break;
                     }
                 }
