@@ -14,9 +14,9 @@ namespace Utilities {
 		/// MD5にハッシュ化した文字列を取得するメソッドです。
 		/// </summary>
 		public static string HashToBase64(string target) {
-			// ASCII encoding turns non-ASCII characters into '?', so different inputs can hash the
-			// same.
-			byte[] bytes = System.Text.Encoding.ASCII.GetBytes(target);
+			// UTF-8 encoding keeps non-ASCII characters distinct; ASCII-only input yields the same
+			// bytes as ASCII encoding.
+			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(target);
 			System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
 			byte[] hash = md5.ComputeHash(bytes);
 			string result = Convert.ToBase64String(hash);
