@@ -146,6 +146,8 @@ namespace Utilities
 
             // The caller receives this copy of the drawn bitmap.
             Bitmap resizedImage = new Bitmap(bitmap);
+            image.Dispose();
+            bitmap.Dispose();
             return resizedImage;
         }
 
@@ -253,10 +255,11 @@ namespace Utilities
         {
             Bitmap rtnbmp = null;
             int height = 0;
+            WebBrowser wb = null;
 
             try
             {
-                var wb = new WebBrowser();
+                wb = new WebBrowser();
                 wb.ScrollBarsEnabled = false;
                 wb.ScriptErrorsSuppressed = true;
                 wb.Navigate(url);
@@ -296,6 +299,11 @@ namespace Utilities
             }
             catch
             {
+            }
+            finally
+            {
+                if (wb != null)
+                    wb.Dispose();
             }
 
             return rtnbmp;
