@@ -180,8 +180,9 @@ namespace Utilities {
 		/// <returns>The generated list</returns>
 		public static string JoinStrings(List<string> values, string separator) {
 			System.Text.StringBuilder builder = new System.Text.StringBuilder();
+			int count = 0;
 			foreach (string value in values) {
-				if (builder.Length > 0) {
+				if (count++ > 0) {
 					builder.Append(separator);
 				}
 
