@@ -59,8 +59,8 @@ namespace Utilities
 
         /// <summary>
         /// This spins with a zero timeout while pumping Windows messages, so the UI stays
-        /// responsive while waiting. The return value is true only when the wait ends through
-        /// AbandonedMutexException.
+        /// responsive while waiting. The return value is true once the mutex is owned, including
+        /// when the wait ends through AbandonedMutexException.
         /// </summary>
         private bool Acquire(Mutex mtx)
         {
@@ -78,7 +78,7 @@ namespace Utilities
                     }
                     Thread.Sleep(0);
                 }
-                return false;
+                return true;
             }
             catch (AbandonedMutexException)
             {
