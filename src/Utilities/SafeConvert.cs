@@ -95,7 +95,7 @@ namespace Utilities
 
 		public static string NormalizeUrl(string url)
 		{
-			string result = SafeConvert.ResolveUri(url, string.Empty);
+			string result = SafeConvert.ResolveUri(url, url);
 			return result;
 		}
 
@@ -107,7 +107,7 @@ namespace Utilities
 				// An empty or relative base makes the constructor throw, and the catch turns that
 				// into an empty string.
 				Uri uri = new Uri(baseUrl);
-				Uri uri2 = new Uri(uri, uri);
+				Uri uri2 = new Uri(uri, url);
 				result = uri2.ToString();
 			}
 			catch
