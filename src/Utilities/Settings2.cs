@@ -371,7 +371,7 @@ namespace Utilities {
  }
  public bool HasText(string sKeyName) {
  string sOut = GetString(sKeyName);
- bool refVal = TextHelper.IsNullOrBlank(sOut);
+ bool refVal = false == TextHelper.IsNullOrBlank(sOut);
  return refVal;
  }
  public object GetRawValue(string sKeyName) {
@@ -665,7 +665,7 @@ namespace Utilities {
  bool prop2 = theField.FieldType == typeof(long);
  if (true == prop2) {
  SetConverter = getInt64;
- GetConverter = getInt32;
+ GetConverter = Int64Set;
  }
  else {
  bool prop3 = theField.FieldType == typeof(int);
