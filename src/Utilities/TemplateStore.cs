@@ -319,7 +319,7 @@ namespace Utilities {
 
 			// When the value equals one particular resource string, a single-line content
 			// containing the tag is blanked entirely instead of having the tag replaced.
-			content = (substitutional == App2.ResourceStrings.akom() && Regex.IsMatch(content , Regex.Escape(condition) , RegexOptions.IgnoreCase) && !content.Contains(Environment.NewLine)) ? string.Empty:Regex.Replace(content , Regex.Escape(condition) , substitutional , RegexOptions.IgnoreCase);
+			content = (substitutional == App2.ResourceStrings.akom() && Regex.IsMatch(content , Regex.Escape(condition) , RegexOptions.IgnoreCase) && !content.Contains(Environment.NewLine)) ? string.Empty:Regex.Replace(content , Regex.Escape(condition) , m => substitutional , RegexOptions.IgnoreCase);
 			string result = content;
 			return result;
 		}
