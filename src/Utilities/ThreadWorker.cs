@@ -171,6 +171,7 @@ namespace Utilities {
 			thread.IsBackground = RunsInBackground;
 			// The worker runs in a single-threaded apartment, and this has to be set before Start.
 			thread.SetApartmentState(ApartmentState.STA);
+			cancellationPending = false;
 			thread.Start(argument);
 		} // Start()
 
