@@ -298,9 +298,9 @@ namespace Utilities
             }
             listText = list.ToString();
             pattern = App2.ResourceStrings.afpy() + Regex.Escape(key) + App2.ResourceStrings.akiw();
-            // The new list text is escaped before use in the replacement, so characters special to
-            // Regex.Escape appear in the result with backslashes.
-            string replacement = App2.ResourceStrings.afpy() + Regex.Escape(key) + App2.ResourceStrings.afbi() + Regex.Escape(listText) + App2.ResourceStrings.afpy();
+            // The key and new list text go into the replacement literally, with any '$' doubled so
+            // it is not read as a substitution.
+            string replacement = App2.ResourceStrings.afpy() + key.Replace("$", "$$") + App2.ResourceStrings.afbi() + listText.Replace("$", "$$") + App2.ResourceStrings.afpy();
             string result = Regex.Replace(text, pattern, replacement);
             return result;
         }
