@@ -603,7 +603,10 @@ namespace Utilities2
                 return m;
             }
             DateTime p = m;
-            DateTime.TryParse(c, out p);
+            if (!DateTime.TryParse(c, out p))
+            {
+                return m;
+            }
             return p;
         }
 
