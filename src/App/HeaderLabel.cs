@@ -77,9 +77,12 @@ namespace App
 			/// </summary>
 			private void SizeToContents(bool invalidateControl)
 			{
-				Graphics g = Graphics.FromHwnd(this.Handle);
 				TextStyle style = ThemeDefaults.SelectedTabStyle();
-				SizeF sizeF = DrawingHelper.MeasureText(g, m_Text, style);
+				SizeF sizeF;
+				using (Graphics g = Graphics.FromHwnd(this.Handle))
+				{
+					sizeF = DrawingHelper.MeasureText(g, m_Text, style);
+				}
 
 				this.Size = new Size((int)sizeF.Width, (int)sizeF.Height);
 
