@@ -117,7 +117,8 @@ namespace Theme {
         /// unhook the wrong tree.
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e) {
-            bool hooked = mouseHooked;
+            base.OnFormClosing(e);
+            bool hooked = mouseHooked && !e.Cancel;
             if (hooked) {
                 bool isResizable = this.Resizable;
                 if (isResizable) {
@@ -127,7 +128,6 @@ namespace Theme {
                 }
                 mouseHooked = false;
             }
-            base.OnFormClosing(e);
         }
         /// <summary>
         /// Walks the control tree and makes passive controls drag the form. Buttons, link labels
