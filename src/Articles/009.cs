@@ -487,7 +487,7 @@ namespace Articles
 				string aggregatedTextForChild = App2.ResourceStrings.afav();
 				if (chidElem.zbv() == App.Core.NodeKind.Text)
 				{
-					aggregatedTextForChild = HtmlNodeExtensions.DecodeHtmlEntities(chidElem.__nf4e48e664a603543865edc77());
+					aggregatedTextForChild = HtmlNodeExtensions.DecodeHtmlEntities(chidElem.InnerText());
 				}
 				else if (chidElem.zbv() == App.Core.NodeKind.Element)
 				{

@@ -151,7 +151,7 @@ namespace Articles
 							this.session.aqht
 						});
 						Buffer.BlockCopy(this.requestBuffer.Buffer.GetBuffer(), this.requestBuffer.BufferOffset + (int)expectedLength, extraBytes, 0, extraBytes.Length);
-						this.ClientConnection.__nabfbd10daf8965c8860b3582(extraBytes);
+						this.ClientConnection.Send(extraBytes);
 					}
 					catch (OutOfMemoryException ex)
 					{
@@ -165,12 +165,12 @@ namespace Articles
 					AppRuntime.fly(this.session, ExtendedFlags.ProtocolViolationInRequest, true, true, string.Format(ResourceStrings.agjn(), expectedLength, bufferedLength));
 					if (!this.session.gff(ExtendedFlags.RequestGeneratedLocally))
 					{
-						if (AppRuntime.aqgt.__n52971bcba71a75792dbd36ac(ResourceStrings.agjo(), true))
+						if (AppRuntime.aqgt.Get(ResourceStrings.agjo(), true))
 						{
 							this.SendErrorResponse(408, ResourceStrings.agjp(), string.Format(ResourceStrings.agjq(), bufferedLength, expectedLength));
 							throw new InvalidDataException(string.Format(ResourceStrings.agjq(), bufferedLength, expectedLength));
 						}
-						if (AppRuntime.aqgt.__n52971bcba71a75792dbd36ac(ResourceStrings.agjr(), true))
+						if (AppRuntime.aqgt.Get(ResourceStrings.agjr(), true))
 						{
 							this.headers.RenameHeader(ResourceStrings.aftl(), ResourceStrings.agjs());
 							((HttpHeaderCollection)this.headers)[ResourceStrings.aftl()] = bufferedLength.ToString();
@@ -602,7 +602,7 @@ namespace Articles
 			// reset for this request.
 			this.session.gfe(ExtendedFlags.ClientPipeReused, this.ClientConnection.ftz != 0U);
 			this.ClientConnection.fud(0U);
-			this.ClientConnection.__nabfbd10daf8965c8860b3582(true);
+			this.ClientConnection.SetReadTimeout(true);
 			bool readFailed = false;
 			bool clientClosed = false;
 			byte[] readBuffer = new byte[ClientRequest.ReadBufferSize];
@@ -700,7 +700,7 @@ namespace Articles
 							skipped++;
 						}
 						this.requestBuffer.Buffer.Write(readBuffer, skipped, bytesRead - skipped);
-						this.ClientConnection.__nabfbd10daf8965c8860b3582(false);
+						this.ClientConnection.SetReadTimeout(false);
 					}
 					else
 					{
@@ -763,7 +763,7 @@ namespace Articles
 				{
 					this.session.gen[ResourceStrings.agmb()] = this.headers[ResourceStrings.agiy()];
 					this.session.gen[ResourceStrings.agmc()] = this.requestBuffer.Host;
-					if (AppRuntime.aqgt.__n52971bcba71a75792dbd36ac(ResourceStrings.agmd(), true))
+					if (AppRuntime.aqgt.Get(ResourceStrings.agmd(), true))
 					{
 						((HttpHeaderCollection)this.headers)[ResourceStrings.agiy()] = this.requestBuffer.Host;
 					}

@@ -59,7 +59,7 @@ namespace Articles
 			{
 				return false;
 			}
-			if (node.__nf4e48e664a603543865edc77().Trim().Length > 0)
+			if (node.InnerText().Trim().Length > 0)
 			{
 				return false;
 			}
@@ -84,7 +84,7 @@ namespace Articles
 			{
 				return paddings;
 			}
-			string content = node.__nf4e48e664a603543865edc77();
+			string content = node.InnerText();
 			if (content.Length == 0)
 			{
 				return paddings;
@@ -117,7 +117,7 @@ namespace Articles
 			{
 				if (child.zbv() == NodeKind.Text)
 				{
-					string text = Regex.Replace(child.__nf4e48e664a603543865edc77(), "[ \\r\\n\\t]+", " ");
+					string text = Regex.Replace(child.InnerText(), "[ \\r\\n\\t]+", " ");
 					if (afterSpace && text.StartsWith(" "))
 					{
 						text = text.Substring(1);
@@ -153,7 +153,7 @@ namespace Articles
 			{
 				return false;
 			}
-			string text = sibling.__nf4e48e664a603543865edc77();
+			string text = sibling.InnerText();
 			return text.Length > 0 && text[text.Length - 1] == ' ';
 		}
 
@@ -163,7 +163,7 @@ namespace Articles
 			{
 				return false;
 			}
-			string text = sibling.__nf4e48e664a603543865edc77();
+			string text = sibling.InnerText();
 			return text.Length > 0 && text[0] == ' ';
 		}
 	}

@@ -203,7 +203,7 @@ namespace Relay
                     App.Networking.AppRuntime.flz(session, sourceBuffer, count);
                     // The buffer is written out before the next read is posted, so a new read
                     // cannot overwrite bytes that are still being sent.
-                    target.__nabfbd10daf8965c8860b3582(sourceBuffer, 0, count);
+                    target.Send(sourceBuffer, 0, count);
                     source.fud(sourceBuffer, 0, sourceBuffer.Length, System.Net.Sockets.SocketFlags.None, new AsyncCallback(OnSourceRead), null);
                     return;
                 }
@@ -220,7 +220,7 @@ namespace Relay
             try
             {
                 App.Networking.AppRuntime.flz(App2.ResourceStrings.aofp());
-                ((App.Networking.ProxyChannel)source).__nabfbd10daf8965c8860b3582(result);
+                ((App.Networking.ProxyChannel)source).EndSend(result);
             }
             catch (Exception ex)
             {
@@ -233,7 +233,7 @@ namespace Relay
             try
             {
                 App.Networking.AppRuntime.flz(App2.ResourceStrings.aofr());
-                target.__nabfbd10daf8965c8860b3582(result);
+                target.EndSend(result);
             }
             catch (Exception ex)
             {
@@ -257,7 +257,7 @@ namespace Relay
                     App.Networking.AppRuntime.fly(session, targetBuffer, count);
                     // Same order as the source side: send the bytes first, then reuse targetBuffer
                     // for the next read.
-                    source.__nabfbd10daf8965c8860b3582(targetBuffer, 0, count);
+                    source.Send(targetBuffer, 0, count);
                     target.fud(targetBuffer, 0, targetBuffer.Length, System.Net.Sockets.SocketFlags.None, new AsyncCallback(OnTargetRead), null);
                     return;
                 }

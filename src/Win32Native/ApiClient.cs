@@ -149,12 +149,12 @@ namespace Win32Native
                             // For each matched node, one attribute's value is moved under another
                             // name and the original is removed. The copy must happen before the
                             // removal, because the value is read from the attribute being removed.
-                            if (node.zbf().__n21c067dc6baf8054608a6d16(App2.ResourceStrings.anwn()))
+                            if (node.zbf().ContainsName(App2.ResourceStrings.anwn()))
                             {
                                 node.zbe(App2.ResourceStrings.ajhc(), node.zbf().ywd(App2.ResourceStrings.anwn()).zmm());
                                 node.zbf().ywe(App2.ResourceStrings.anwn());
                             }
-                            if (node.zbf().__n21c067dc6baf8054608a6d16(App2.ResourceStrings.ager()))
+                            if (node.zbf().ContainsName(App2.ResourceStrings.ager()))
                             {
                                 string value = node.zbf().ywd(App2.ResourceStrings.ager()).zmm();
                                 // Rewrites the remaining attribute value with a regular expression

@@ -119,7 +119,7 @@ namespace App.Components
 		{
 			foreach (Element item in Navigation.aeoq())
 			{
-				item.__n52971bcba71a75792dbd36ac();
+				item.Apply();
 			}
 			// Listeners get one change notice after every element is applied, not one per element.
 			OnValueChanged(null);

@@ -190,7 +190,7 @@ namespace App.Core
         /// <summary>
         /// The node's text: a text node's own, an element's from its text descendants, in order.
         /// </summary>
-        public string __nf4e48e664a603543865edc77()
+        public string InnerText()
         {
             if (kind == NodeKind.Text)
             {
@@ -201,7 +201,7 @@ namespace App.Core
             {
                 foreach (Container2 child in (IEnumerable<Container2>)childNodes)
                 {
-                    content.Append(child.__nf4e48e664a603543865edc77());
+                    content.Append(child.InnerText());
                 }
             }
             return content.ToString();

@@ -111,8 +111,6 @@ namespace App.Core
 
         public void ywe(string name) => RemoveByName(name);
 
-        public bool __n21c067dc6baf8054608a6d16(string name) => ContainsName(name);
-
         #region List Members
         /// <summary>
         /// Empties both stores without notifying the parent.

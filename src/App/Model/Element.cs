@@ -1,10 +1,10 @@
 namespace App.Model
 {
     /// <summary>
-    /// A plugin attached to a repository; the repository stops it when it shuts down.
+    /// A part whose value is applied by ComponentBase.ApplyAll.
     /// </summary>
     public interface Element
     {
-        void __n52971bcba71a75792dbd36ac();
+        void Apply();
     }
 }

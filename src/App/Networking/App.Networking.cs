@@ -361,7 +361,7 @@ namespace App.Networking
                 }
                 else
                 {
-                    request.UseBinary = Diagnostics2.FeatureFlags.__n52971bcba71a75792dbd36ac(App2.ResourceStrings.agvl(), true);
+                    request.UseBinary = Diagnostics2.FeatureFlags.Get(App2.ResourceStrings.agvl(), true);
                 }
             }
             // Credentials are taken from the first source that supplies them: user info in the
@@ -394,7 +394,7 @@ namespace App.Networking
                 password = HttpUtil.gnz(session.gen[App2.ResourceStrings.agvo()], ':');
                 request.Credentials = new System.Net.NetworkCredential(userName, password);
             }
-            else if (Diagnostics2.FeatureFlags.__n52971bcba71a75792dbd36ac(App2.ResourceStrings.agvp(), false))
+            else if (Diagnostics2.FeatureFlags.Get(App2.ResourceStrings.agvp(), false))
             {
                 // Padding to 512 characters makes the body at least 512 bytes long.
                 byte[] message = System.Text.Encoding.UTF8.GetBytes(App2.ResourceStrings.agvq().PadRight(512, ' '));
@@ -409,7 +409,7 @@ namespace App.Networking
             }
             // Passive mode is on by default. A null proxy makes the request go straight to the FTP
             // server and not through a system proxy.
-            request.UsePassive = Diagnostics2.FeatureFlags.__n52971bcba71a75792dbd36ac(App2.ResourceStrings.agvu(), true);
+            request.UsePassive = Diagnostics2.FeatureFlags.Get(App2.ResourceStrings.agvu(), true);
             request.Proxy = null;
             System.Net.FtpWebResponse ftpResponse;
             try

@@ -404,16 +404,16 @@ namespace App.Networking
                 bool isUpgrade = response.StatusCode == 101 && response.ContainsNameWithToken(App2.ResourceStrings.ahnl(), App2.ResourceStrings.ahnm());
                 if (!isUpgrade)
                 {
-                    if (AppRuntime.FeatureFlags.__n52971bcba71a75792dbd36ac(App2.ResourceStrings.ahnn(), true) && session.gem.ClientConnection != null)
+                    if (AppRuntime.FeatureFlags.Get(App2.ResourceStrings.ahnn(), true) && session.gem.ClientConnection != null)
                     {
                         try
                         {
-                            session.gem.ClientConnection.__nabfbd10daf8965c8860b3582(response.GetBytes(true, true));
+                            session.gem.ClientConnection.Send(response.GetBytes(true, true));
                             session.gen[App2.ResourceStrings.ahno()] = session.gen[App2.ResourceStrings.ahno()] + App2.ResourceStrings.ahnp() + response.StatusCode + App2.ResourceStrings.ahnq();
                         }
                         catch (Exception innerException)
                         {
-                            if (AppRuntime.FeatureFlags.__n52971bcba71a75792dbd36ac(App2.ResourceStrings.ahnr(), false))
+                            if (AppRuntime.FeatureFlags.Get(App2.ResourceStrings.ahnr(), false))
                             {
                                 throw new Exception(App2.ResourceStrings.ahns(), innerException);
                             }
@@ -633,7 +633,7 @@ namespace App.Networking
                                         State.Phase = TransferPhase.Aborted;
                                         break;
                                     }
-                                    if (!AppRuntime.FeatureFlags.__n52971bcba71a75792dbd36ac(App2.ResourceStrings.ahop(), false))
+                                    if (!AppRuntime.FeatureFlags.Get(App2.ResourceStrings.ahop(), false))
                                     {
                                         session.gem.SendErrorResponse(502, App2.ResourceStrings.ahoq(), string.Format(App2.ResourceStrings.ahor(), ByteUtil.gon(gateway), NetworkInterface.GetIsNetworkAvailable() ? string.Empty : App2.ResourceStrings.ahoo()));
                                         State.Phase = TransferPhase.Aborted;
@@ -796,7 +796,7 @@ namespace App.Networking
                                     waiter.Owner = this;
                                     waiter.Signal = new ManualResetEvent(false);
                                     string clientHeaderValue = session.gem.GetHeader(App2.ResourceStrings.ahpm());
-                                    string credentials = AppRuntime.FeatureFlags.__n52971bcba71a75792dbd36ac(App2.ResourceStrings.ahpn(), null);
+                                    string credentials = AppRuntime.FeatureFlags.Get(App2.ResourceStrings.ahpn(), null);
                                     if (!string.IsNullOrEmpty(credentials))
                                     {
                                         credentials = Convert.ToBase64String(Encoding.UTF8.GetBytes(credentials));
@@ -1005,7 +1005,7 @@ namespace App.Networking
                 catch (Exception ex)
                 {
                     lastError = ex;
-                    if (!AppRuntime.FeatureFlags.__n52971bcba71a75792dbd36ac(App2.ResourceStrings.ahkl(), true))
+                    if (!AppRuntime.FeatureFlags.Get(App2.ResourceStrings.ahkl(), true))
                     {
                         break;
                     }
@@ -1159,7 +1159,7 @@ namespace App.Networking
                 {
                     try
                     {
-                        Channel.__nabfbd10daf8965c8860b3582(chunk, 0, read);
+                        Channel.Send(chunk, 0, read);
                     }
                     catch (SocketException ex3)
                     {
@@ -1263,7 +1263,7 @@ namespace App.Networking
             if (session.gen.ContainsKey(App2.ResourceStrings.ahra()))
             {
                 int timeout = int.Parse(session.gen[App2.ResourceStrings.ahra()]);
-                Channel.__nabfbd10daf8965c8860b3582(timeout);
+                Channel.SetReceiveTimeout(timeout);
             }
             session.gee.gme = DateTime.Now;
             // A CONNECT to the origin sends nothing here, since the TLS handshake already opened
@@ -1272,7 +1272,7 @@ namespace App.Networking
             {
                 bool absoluteUri = Connected && !session.aqhf;
                 byte[] requestBytes = session.gem.GetHeaders().GetRequestBytes(true, true, absoluteUri, session.gen[App2.ResourceStrings.ahrb()]);
-                Channel.__nabfbd10daf8965c8860b3582(requestBytes);
+                Channel.Send(requestBytes);
                 if (!ByteUtil.got(session.geo))
                 {
                     if (session.gen.ContainsKey(App2.ResourceStrings.ahrc()))
@@ -1280,7 +1280,7 @@ namespace App.Networking
                         int millisecondsTimeout = int.Parse(session.gen[App2.ResourceStrings.ahrc()]);
                         Thread.Sleep(millisecondsTimeout);
                     }
-                    Channel.__nabfbd10daf8965c8860b3582(session.geo);
+                    Channel.Send(session.geo);
                 }
             }
             session.gen[App2.ResourceStrings.ahrd()] = Channel.fuh().ToString();
@@ -1580,7 +1580,7 @@ namespace App.Networking
                         // A 407 from upstream is turned into a local 500 unless the gfr flag is
                         // set on a non-aqhf session. A proxy auth challenge from a gateway is
                         // never relayed to the client as is.
-                        if (407 == response.StatusCode && (!session.gff(nx.gfr) || session.aqhf) && AppRuntime.FeatureFlags.__n52971bcba71a75792dbd36ac(App2.ResourceStrings.ahrz(), true))
+                        if (407 == response.StatusCode && (!session.gff(nx.gfr) || session.aqhf) && AppRuntime.FeatureFlags.Get(App2.ResourceStrings.ahrz(), true))
                         {
                             session.gfe(nx.gfv, true);
                             AbortChannel();
@@ -1608,9 +1608,9 @@ namespace App.Networking
                             if (session.gen.ContainsKey(App2.ResourceStrings.ahsd()))
                             {
                                 int millisecondsTimeout = int.Parse(session.gen[App2.ResourceStrings.ahsd()]);
-                                session.gem.ClientConnection.__nabfbd10daf8965c8860b3582(millisecondsTimeout);
+                                session.gem.ClientConnection.SetReceiveTimeout(millisecondsTimeout);
                             }
-                            if (session.gen.ContainsKey(App2.ResourceStrings.ahna()) || AppRuntime.FeatureFlags.__n52971bcba71a75792dbd36ac(App2.ResourceStrings.ahse(), false))
+                            if (session.gen.ContainsKey(App2.ResourceStrings.ahna()) || AppRuntime.FeatureFlags.Get(App2.ResourceStrings.ahse(), false))
                             {
                                 streaming = true;
                             }
@@ -1632,7 +1632,7 @@ namespace App.Networking
                         if (session.gen.ContainsKey(App2.ResourceStrings.ahsd()))
                         {
                             int streamingTimeout = int.Parse(session.gen[App2.ResourceStrings.ahsd()]);
-                            session.gem.ClientConnection.__nabfbd10daf8965c8860b3582(streamingTimeout);
+                            session.gem.ClientConnection.SetReceiveTimeout(streamingTimeout);
                         }
                     }
                     // While the gfk flag is clear the reply is buffered in full and nothing is
@@ -1772,7 +1772,7 @@ namespace App.Networking
         private void CheckStreamingMode()
         {
             string contentType = response[App2.ResourceStrings.afcz()];
-            if (PatternMatcher.gqq(contentType, App2.ResourceStrings.ahsx(), App2.ResourceStrings.ahsy()) && AppRuntime.FeatureFlags.__n52971bcba71a75792dbd36ac(App2.ResourceStrings.ahsz(), true))
+            if (PatternMatcher.gqq(contentType, App2.ResourceStrings.ahsx(), App2.ResourceStrings.ahsy()) && AppRuntime.FeatureFlags.Get(App2.ResourceStrings.ahsz(), true))
             {
                 session.ged = false;
             }
@@ -1882,10 +1882,10 @@ namespace App.Networking
                     }
                     session.gee.gmj = DateTime.Now;
                     headersForwarded = true;
-                    session.gem.ClientConnection.__nabfbd10daf8965c8860b3582(response.GetBytes(true, true));
+                    session.gem.ClientConnection.Send(response.GetBytes(true, true));
                     forwardedBytes = bodyOffset;
                 }
-                session.gem.ClientConnection.__nabfbd10daf8965c8860b3582(responseBuffer.GetBuffer(), (int)forwardedBytes, (int)(responseBuffer.Length - forwardedBytes));
+                session.gem.ClientConnection.Send(responseBuffer.GetBuffer(), (int)forwardedBytes, (int)(responseBuffer.Length - forwardedBytes));
                 forwardedBytes = responseBuffer.Length;
                 return true;
             }
@@ -1896,7 +1896,7 @@ namespace App.Networking
                 // into an abort.
                 session.ggl();
                 AppRuntime.aqgs.fsa(App2.ResourceStrings.ahth(), session.aqht, ex.Message);
-                if (AppRuntime.FeatureFlags.__n52971bcba71a75792dbd36ac(App2.ResourceStrings.ahnr(), false))
+                if (AppRuntime.FeatureFlags.Get(App2.ResourceStrings.ahnr(), false))
                 {
                     throw new OperationCanceledException(App2.ResourceStrings.ahti(), ex);
                 }
@@ -1935,7 +1935,7 @@ namespace App.Networking
             BufferSize = 32768;
             SendBufferSize = -1;
             ReceiveBufferSize = -1;
-            ConnectTimeout = AppRuntime.FeatureFlags.__n52971bcba71a75792dbd36ac(App2.ResourceStrings.ahtj(), 300000);
+            ConnectTimeout = AppRuntime.FeatureFlags.Get(App2.ResourceStrings.ahtj(), 300000);
         }
         /// <summary>
         /// Runs on the nested CONNECT session's thread. On 200 it takes the socket and nulls the

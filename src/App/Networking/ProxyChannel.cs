@@ -130,25 +130,15 @@ namespace App.Networking
             return socket.Receive(buffer);
         }
 
-        internal void __nabfbd10daf8965c8860b3582(byte[] data)
-        {
-            Send(data, 0, data.Length);
-        }
-
-        internal void __nabfbd10daf8965c8860b3582(byte[] data, int offset, int count)
-        {
-            Send(data, offset, count);
-        }
-
         /// <summary>
         /// Sets the receive timeout in milliseconds.
         /// </summary>
-        internal void __nabfbd10daf8965c8860b3582(int timeout)
+        internal void SetReceiveTimeout(int timeout)
         {
             socket.ReceiveTimeout = timeout;
         }
 
-        internal void __nabfbd10daf8965c8860b3582(IAsyncResult result)
+        internal void EndSend(IAsyncResult result)
         {
             socket.EndSend(result);
         }
@@ -230,7 +220,7 @@ namespace App.Networking
         /// <summary>
         /// The first read of a request may wait FirstReadTimeout, later reads ReadTimeout.
         /// </summary>
-        internal void __nabfbd10daf8965c8860b3582(bool firstRead)
+        internal void SetReadTimeout(bool firstRead)
         {
             if (socket != null)
             {
@@ -241,7 +231,7 @@ namespace App.Networking
         /// <summary>
         /// Answers the client's TLS handshake as the server, with the given certificate.
         /// </summary>
-        internal bool __nabfbd10daf8965c8860b3582(X509Certificate2 certificate)
+        internal bool AuthenticateAsServer(X509Certificate2 certificate)
         {
             if (certificate == null)
             {

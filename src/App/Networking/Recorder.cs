@@ -100,21 +100,6 @@ namespace App.Networking
             return Get(key, defaultValue);
         }
 
-        public bool __n52971bcba71a75792dbd36ac(string key, bool defaultValue)
-        {
-            return Get(key, defaultValue);
-        }
-
-        public int __n52971bcba71a75792dbd36ac(string key, int defaultValue)
-        {
-            return Get(key, defaultValue);
-        }
-
-        public string __n52971bcba71a75792dbd36ac(string key, string defaultValue)
-        {
-            return Get(key, defaultValue);
-        }
-
         public void SetBool(string key, bool value)
         {
             this[key] = value.ToString();

@@ -448,7 +448,7 @@ namespace App.Printing
 			bool flag = e.KeyCode == Keys.Delete && this.selectedMarker != null && this.selectedMarker.isHighlighted;
 			if (flag)
 			{
-				this.gradientEditor.__n52971bcba71a75792dbd36ac(this.selectedMarker);
+				this.gradientEditor.RemoveMarker(this.selectedMarker);
 			}
 		}
 

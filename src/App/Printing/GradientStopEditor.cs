@@ -76,7 +76,7 @@ namespace App.Printing
 		}
 
 		/// <summary>Deletes an inner marker and its stop.</summary>
-		public void __n52971bcba71a75792dbd36ac(ColorMarker marker)
+		public void RemoveMarker(ColorMarker marker)
 		{
 			if (marker == null || !marker.isHighlighted || !markers.Contains(marker))
 			{
