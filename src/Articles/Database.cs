@@ -14,7 +14,7 @@ namespace Articles
         /// <summary>
         /// The program's name, put before its window titles and used to find its window.
         /// </summary>
-        public static readonly string createSchemaSql = typeof(Database).Assembly.GetName().Name;
+        public static readonly string ApplicationName = typeof(Database).Assembly.GetName().Name;
 
         /// <summary>
         /// The folder everything below lives in: the program's own folder unless set otherwise.

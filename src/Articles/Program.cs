@@ -50,7 +50,7 @@ namespace Articles
                 {
                     // Only the first window found is restored; with none found the second launch
                     // exits quietly.
-                    System.Collections.Generic.List<WindowEnumerator.WindowInfo> windows = WindowEnumerator.FindWindows(0, Database.createSchemaSql, App2.ResourceStrings.afav());
+                    System.Collections.Generic.List<WindowEnumerator.WindowInfo> windows = WindowEnumerator.FindWindows(0, Database.ApplicationName, App2.ResourceStrings.afav());
                     if (windows.Count > 0)
                     {
                         IntPtr handle = (IntPtr)windows[0].Handle;   //获取句柄

@@ -19,7 +19,7 @@ namespace Articles
 			try
 			{
 				this.InitializeComponent();
-				this.titleLabel.Text = Database.createSchemaSql;
+				this.titleLabel.Text = Database.ApplicationName;
 				this.versionLabel.Text = ResourceStrings.VersionPrefix() + Assembly.GetExecutingAssembly().GetName().Version.ToString();
 			}
 			catch (ArgumentException)
