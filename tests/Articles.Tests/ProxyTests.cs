@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Articles.Tests
 {
-    // The capture proxy (J7). Its header and status lines are written through hidden format
+    // The capture proxy. Its header and status lines are written through hidden format
     // strings (HeaderLineFormat, StatusLineFormat), the server's status line is checked against a
     // hidden version prefix and CONNECT is recognised by a hidden method name, so these tests
     // follow each path up to those steps.
