@@ -158,14 +158,14 @@ namespace Dialogs
 		}
 
 		/// <summary>
-		/// Updates the title color when the visual state changes.
+		/// Updates the title color when the checked state is set.
 		/// </summary>
-		/// <param name="isButtonDown">if set to <c>true</c> [is button down].</param>
-		/// <param name="isMouseOver">if set to <c>true</c> [is mouse over].</param>
-		protected override void OnCheckedChanged(bool isButtonDown, bool isMouseOver)
+		/// <param name="isCheckedNow">if set to <c>true</c> the button is now checked.</param>
+		/// <param name="changed">if set to <c>true</c> the checked state changed.</param>
+		protected override void OnCheckedChanged(bool isCheckedNow, bool changed)
 		{
 			UpdateTitleColor();
-			base.OnCheckedChanged(isButtonDown, isMouseOver);
+			base.OnCheckedChanged(isCheckedNow, changed);
 		}
 
 		/// <summary>
