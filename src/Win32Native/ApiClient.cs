@@ -140,23 +140,23 @@ namespace Win32Native
                     }
                     // Strips an attribute from the root element itself before its descendants are
                     // processed.
-                    root.zbf().ywe(App2.ResourceStrings.ager());
+                    root.zbf().RemoveByName(App2.ResourceStrings.ager());
                     App.Core.NodeCollection nodes = root.zbe(App2.ResourceStrings.anwm());
                     if (nodes != null)
                     {
-                        foreach (App.Core.Container2 node in (IEnumerable<App.Core.Container2>)nodes)
+                        foreach (App.Core.Container2 node in nodes)
                         {
                             // For each matched node, one attribute's value is moved under another
                             // name and the original is removed. The copy must happen before the
                             // removal, because the value is read from the attribute being removed.
                             if (node.zbf().ContainsName(App2.ResourceStrings.anwn()))
                             {
-                                node.zbe(App2.ResourceStrings.ajhc(), node.zbf().ywd(App2.ResourceStrings.anwn()).zmm());
-                                node.zbf().ywe(App2.ResourceStrings.anwn());
+                                node.zbe(App2.ResourceStrings.ajhc(), node.zbf()[App2.ResourceStrings.anwn()].zmm());
+                                node.zbf().RemoveByName(App2.ResourceStrings.anwn());
                             }
                             if (node.zbf().ContainsName(App2.ResourceStrings.ager()))
                             {
-                                string value = node.zbf().ywd(App2.ResourceStrings.ager()).zmm();
+                                string value = node.zbf()[App2.ResourceStrings.ager()].zmm();
                                 // Rewrites the remaining attribute value with a regular expression
                                 // and writes it back under the same name.
                                 value = Regex.Replace(value, App2.ResourceStrings.anwo(), App2.ResourceStrings.anwp());

@@ -107,10 +107,6 @@ namespace App.Core
             AddByNameAndValue(name, value);
         }
 
-        public Element ywd(string name) => this[name];
-
-        public void ywe(string name) => RemoveByName(name);
-
         #region List Members
         /// <summary>
         /// Empties both stores without notifying the parent.
