@@ -53,7 +53,7 @@ namespace App.Model
             }
             else if (c.StartsWith("/"))//基于网站根目录的相对链接
             {
-                p = m.IndexOf('/', 10);
+                p = m.IndexOf('/', RootOffset);
                 if (p > RootOffset) m = m.Substring(0, p);
                 return m + c;
             }
