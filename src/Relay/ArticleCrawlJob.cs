@@ -348,7 +348,7 @@ Discard-Response: true";
                 switch (this.settings.Filter)
                 {
                     case CodeKind.文章地址时间范围:
-                        if (yn.Count > 0 && (settings.StartDate.Date < yn.Last().publicTime.Date || settings.EndDate.Date < yn.First().publicTime.Date))
+                        if (yn.Count > 0 && yn.Last().publicTime.Date < settings.StartDate.Date && yn.First().publicTime.Date <= settings.EndDate.Date)
                         {
                             return;
                         }

@@ -140,6 +140,37 @@ namespace Articles.Tests
         }
 
         [Fact]
+        public void DateRangeListJobPagesBackToTheStartDateAndStopsThere()
+        {
+            string root = Database.RootDirectory;
+            weixin::WeixinServer.WeixinServer server = StartStandIn();
+            try
+            {
+                DataStore store = new DataStore(Database.MainConnectionString(), SQLiteFactory.Instance);
+                CrawlSettings settings = Kind(true, false);
+                settings.Filter(CodeKind.DateRange);
+
+                // The first page reaches back to 2 January, before the start: no second page.
+                settings.StartDate = new DateTime(2024, 1, 3);
+                settings.EndDate = new DateTime(2024, 1, 6);
+                Run(new ArticleCrawlJob(settings, Session("k3y-5a11-01")));
+                Assert.Equal(6, store.ExecuteScalar<long>("SELECT COUNT(*) FROM Article"));
+
+                // A range older than the first page is reached on the second.
+                settings.StartDate = new DateTime(2024, 1, 1);
+                settings.EndDate = new DateTime(2024, 1, 2);
+                Run(new ArticleCrawlJob(settings, Session("k3y-5a11-01")));
+                Assert.Equal(8, store.ExecuteScalar<long>("SELECT COUNT(*) FROM Article"));
+            }
+            finally
+            {
+                server.Stop();
+                Settings.Default.WeixinServerUrl = string.Empty;
+                Database.RootDirectory = root;
+            }
+        }
+
+        [Fact]
         public void UnknownSessionCallsOnSessionExpired()
         {
             string root = Database.RootDirectory;
