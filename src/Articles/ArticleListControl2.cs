@@ -48,6 +48,9 @@ internal class ArticleListControl2 : UserControl
 
 	private string sortDirection = ResourceStrings.afow();
 
+	// The wrapped text of the last search, kept for its later pages; null when no search is shown.
+	private string searchText;
+
 	private int pageCount;
 
 	private int currentPage = 1;
@@ -251,6 +254,7 @@ internal class ArticleListControl2 : UserControl
 
 	private void OnRefreshClick(object sender, EventArgs e)
 	{
+		searchText = null;
 		LoadPage(1);
 	}
 
@@ -373,6 +377,7 @@ internal class ArticleListControl2 : UserControl
 			// contentCount comes from the log store, not from the main store that backs the grid.
 			// UpdatePageInfo compares the two counts.
 			contentCount = logStore.ExecuteScalar<int>(ResourceStrings.afpn(), currentAccount.biz);
+			searchText = null;
 			LoadPage(1);
 		}
 		else
@@ -429,19 +434,27 @@ internal class ArticleListControl2 : UserControl
 			break;
 		}
 		dataGridViewColumn.HeaderCell.SortGlyphDirection = CurrentSortOrder;
+		searchText = null;
 		LoadPage(1);
 	}
 
 	/// <summary>
 	/// The order clause is built from sortColumn and sortDirection. sortColumn only ever holds the
 	/// default or a column's DataPropertyName, never user text. With no current account, the
-	/// unfiltered query is used.
+	/// unfiltered query is used. While a search is shown, its query gives the page, unsorted.
 	/// </summary>
 	private void LoadPage(int curPage)
 	{
 		Utilities2.PagedResult<Article> page = null;
 		string text = sortColumn + ResourceStrings.afen() + sortDirection;
-		page = ((currentAccount == null) ? dataStore.Page<Article>(curPage, PageSize, ResourceStrings.afpq() + text) : dataStore.Page<Article>(curPage, PageSize, ResourceStrings.afpp() + text, currentAccount.biz));
+		if (searchText != null)
+		{
+			page = ((currentAccount == null) ? dataStore.Page<Article>(curPage, PageSize, ResourceStrings.afqa(), searchText) : dataStore.Page<Article>(curPage, PageSize, ResourceStrings.afpz(), currentAccount.biz, searchText));
+		}
+		else
+		{
+			page = ((currentAccount == null) ? dataStore.Page<Article>(curPage, PageSize, ResourceStrings.afpq() + text) : dataStore.Page<Article>(curPage, PageSize, ResourceStrings.afpp() + text, currentAccount.biz));
+		}
 		// TotalRecords must be set before UpdatePageInfo, because its setter recomputes pageCount,
 		// and the button states and label read that value.
 		TotalRecords = (int)page.acvq();
@@ -775,8 +788,8 @@ internal class ArticleListControl2 : UserControl
 
 	/// <summary>
 	/// Searches with the text wrapped in afpy on both sides, then always shows page 1. The result
-	/// ignores the current sort, and the next/previous buttons go back through LoadPage, which
-	/// drops the search filter.
+	/// ignores the current sort; the next/previous buttons page through it until a refresh, sort
+	/// or account change shows the account's articles again.
 	/// </summary>
 	private void OnSearchClick(object sender, EventArgs e)
 	{
@@ -786,6 +799,7 @@ internal class ArticleListControl2 : UserControl
 			return;
 		}
 		text = ResourceStrings.afpy() + text + ResourceStrings.afpy();
+		searchText = text;
 		Utilities2.PagedResult<Article> page = null;
 		page = ((currentAccount == null) ? dataStore.Page<Article>(1L, PageSize, ResourceStrings.afqa(), text) : dataStore.Page<Article>(1L, PageSize, ResourceStrings.afpz(), currentAccount.biz, text));
 		TotalRecords = (int)page.acvq();
