@@ -45,6 +45,21 @@ namespace Articles.Tests
         }
 
         [Fact]
+        public void IconTextButtonHandsItsDialogResultToItsForm()
+        {
+            using (Form form = new Form())
+            {
+                IconTextButton button = new IconTextButton { Title = "Yes", DialogResult = DialogResult.Yes };
+                form.Controls.Add(button);
+                form.Show();
+
+                button.PerformClick();
+
+                Assert.Equal(DialogResult.Yes, form.DialogResult);
+            }
+        }
+
+        [Fact]
         public void ItemPickerDialogFiltersItsItemsAndReturnsThePickedOne()
         {
             using (ItemPickerDialog dialog = new ItemPickerDialog(new List<string> { "alpha", "beta", "alphabet" }))

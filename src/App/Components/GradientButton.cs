@@ -618,9 +618,23 @@ public class GradientButton : RoundedPanel, IButtonControl
 
 	private void OnChildClick(object sender, EventArgs e)
 	{
-		// Calls the base OnClick directly, so a click on a child control reaches the button's
-		// Click subscribers.
-		base.OnClick(EventArgs.Empty);
+		// A click on a child control counts as a click on the button: its DialogResult and Click
+		// subscribers.
+		OnClick(EventArgs.Empty);
+	}
+
+	/// <summary>
+	/// As a Button does, a DialogResult other than None is handed to the form first, so a modal
+	/// dialog closes with it.
+	/// </summary>
+	protected override void OnClick(EventArgs e)
+	{
+		Form form = FindForm();
+		if (form != null && DialogResult != DialogResult.None)
+		{
+			form.DialogResult = DialogResult;
+		}
+		base.OnClick(e);
 	}
 
 	protected virtual void OnHoverChanged(bool isHovered)
