@@ -32,7 +32,7 @@ namespace App.Layouts
 		private Color pressedBottomColor = Color.FromArgb(249, 249, 249);
 		private int pressedHeight = 7;
 		[Category("Gecko")]
-		[DefaultValue(typeof(Color), "0xF9F9F9")]
+		[DefaultValue(typeof(Color), "0xE7E7E7")]
 		public virtual Color PressedTopColor
 		{
 			get
@@ -47,7 +47,7 @@ namespace App.Layouts
 			}
 		}
 		[Category("Gecko")]
-		[DefaultValue(typeof(Color), "0xE7E7E7")]
+		[DefaultValue(typeof(Color), "0xF9F9F9")]
 		public virtual Color PressedBottomColor
 		{
 			get
