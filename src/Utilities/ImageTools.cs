@@ -264,9 +264,12 @@ namespace Utilities
                 wb.ScriptErrorsSuppressed = true;
                 wb.Navigate(url);
                 // Pumps messages until loading is complete; without this the control never reaches
-                // Complete. The loop has no time limit.
+                // Complete. A page still loading after 30 seconds gives no image.
+                DateTime deadline = DateTime.Now.AddSeconds(30);
                 while (wb.ReadyState != WebBrowserReadyState.Complete)
                 {
+                    if (DateTime.Now > deadline)
+                        return null;
                     try
                     {
                         Application.DoEvents();
